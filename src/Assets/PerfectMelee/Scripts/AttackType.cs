@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AttackType : MonoBehaviour {
+	void Start () {
+	}
+
+	void Update () {
+	}
+}

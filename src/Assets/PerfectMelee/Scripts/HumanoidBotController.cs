@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HumanoidBotController : BotController {
+    protected override bool CanAttack()
+    {
+        print("canattack");
+        return true;
+    }
+}

@@ -1,0 +1,653 @@
+using System.Collections;
+using UnityEngine;
+
+public class BotController : MonoBehaviour
+{
+	[Header("Тип бота")]
+	public BotType Type;
+
+	public ItemType[] BonusItems = new ItemType[] { ItemType.FriedMeat };
+
+	public int[] BonusItemCounts = new int[1] { 1 };
+
+	public GameObject BonusGameObject;
+
+	[Header("Тип анимации")]
+	public bool WithAnimation;
+
+	public bool IsAnimation;
+
+	public GameObject AnimationObject;
+
+	public GameObject particleWhileAttack;
+
+	public BotState State = BotState.Walk;
+
+	public BotAggressiveness BehaviourType = BotAggressiveness.Aggressive;
+
+	[Header("Настройка бота")]
+	public int Scores = 50;
+
+	public int HealthMax = 10;
+
+	public float HealthCurrent;
+
+	public float WaterHeight;
+
+	public GameObject AttackingPlace;
+
+	public float MoveSpeed = 1f;
+
+	public float FarDistance = 180f;
+
+	public float DistanceToFollow = 60f;
+
+	public float DistanceToAttack = 2.2f;
+
+	public float CurrentDistance;
+
+	public float ChanceToAttack = 100f;
+
+	public int Damage = 2;
+
+	public float AttackTime = 1.5f;
+
+	public bool AddForceWhenBotDie;
+
+	public GameObject NightVision;
+
+	[Header("Звуки Атаки/Урона/Смерти")]
+	public AudioClip SoundAttack;
+
+	public AudioClip SoundGetHit;
+
+	public AudioClip SoundDeath;
+
+	private bool isAlive = true;
+
+	private float deadTimer = 3f;
+
+	private bool canAttack = true;
+
+	public bool canShoot = false;
+
+	private bool hasSound;
+
+	private float runSpeed;
+
+	private float turnSpeed;
+
+	private float attackTimer;
+
+	private float wtmr;
+
+	private float tmr;
+
+	private float uwtmr;
+
+	private float lastSeenPlayer;
+
+	private BotHealthBar botHealthBar;
+
+	private Transform pltr;
+
+	private Quaternion tq;
+
+	private AudioSource sound;
+
+	private Animator animator;
+
+	private Animation animation;
+
+	private Rigidbody rb;
+
+	private Vector3 v0;
+
+	private float barTimer;
+
+	private Quaternion rotationOnDeath;
+
+	
+
+	private void Awake()
+	{
+		HealthCurrent = HealthMax;
+		pltr = GameController.Instance.pltr;
+		tq = base.transform.rotation;
+		sound = GetComponent<AudioSource>();
+		if (SoundAttack != null && SoundDeath != null && SoundGetHit != null)
+		{
+			hasSound = true;
+		}
+		hasSound = true;
+		if (IsAnimation)
+		{
+			animation = AnimationObject.GetComponent<Animation>();
+		}
+		else
+		{
+			animator = AnimationObject.GetComponent<Animator>();
+		}
+		rb = GetComponent<Rigidbody>();
+		v0 = base.transform.position;
+	}
+
+	private void Start()
+	{
+		pltr = GameController.Instance.pltr;
+	}
+
+	private void OnEnable()
+	{
+		State = BotState.Walk;
+		if (WithAnimation)
+		{
+			if (IsAnimation)
+			{
+				animation.CrossFade("walk");
+			}
+			else
+			{
+				animator.SetInteger("State", (int)State);
+			}
+		}
+		ChangeState(BotState.Walk);
+		runSpeed = MoveSpeed / 2f;
+	}
+
+	private void ChangeState(BotState a)
+	{
+		State = a;
+		if (WithAnimation)
+		{
+			if (State == BotState.Idle)
+			{
+				if (IsAnimation)
+				{
+					animation.CrossFade("idle");
+					return;
+				}
+				animator.SetInteger("State", (int)State);
+				animator.SetFloat("Speed", 0f);
+			}
+			else if (State == BotState.Walk)
+			{
+				if (IsAnimation)
+				{
+					animation.CrossFade("walk");
+				}
+				else
+				{
+					animator.SetInteger("State", (int)State);
+					animator.SetFloat("Speed", 0.5f);
+				}
+				turnSpeed = UnityEngine.Random.Range(-45f, 45f);
+			}
+			else if (State == BotState.Run)
+			{
+				if (IsAnimation)
+				{
+					animation.CrossFade("run");
+				}
+				else
+				{
+					animator.SetInteger("State", (int)State);
+					animator.SetFloat("Speed", 1f);
+				}
+				turnSpeed = UnityEngine.Random.Range(-65f, 65f);
+			}
+			else if (State == BotState.Attack)
+			{
+				if (IsAnimation)
+				{
+					animation.Play("attack");
+				}
+				else
+				{
+					animator.SetInteger("State", (int)State);
+					animator.SetFloat("Speed", 0f);
+				}
+			}
+			else if (State == BotState.Death)
+			{
+				if (IsAnimation)
+				{
+					animation.CrossFade("death");
+				}
+				else
+				{
+					animator.SetInteger("State", (int)State);
+					animator.SetFloat("Speed", 0f);
+				}
+			}
+		}
+		else if (State == BotState.Walk)
+		{
+			turnSpeed = UnityEngine.Random.Range(-45f, 45f);
+		}
+		else if (State == BotState.Run)
+		{
+			turnSpeed = UnityEngine.Random.Range(-65f, 65f);
+		}
+	}
+
+	private void Update()
+	{
+		if (GameController.Instance.playerData.gameState != 0)
+		{
+			return;
+		}
+		if (isAlive)
+		{
+			if (DayNightSurvival.Instance.time > 0.5)
+			{
+				if ((bool)NightVision && NightVision.activeSelf)
+				{
+					NightVision.SetActive(false);
+					Damage /= 1;
+				}
+			}
+			else if ((bool)NightVision && !NightVision.activeSelf)
+			{
+				Damage *= 1;
+				NightVision.SetActive(true);
+			}
+			if (HealthCurrent > 0f)
+			{
+				uwtmr = ((uwtmr > 0f) ? (uwtmr + Time.deltaTime) : 0f);
+				if (uwtmr > 3f)
+				{
+					if (BotSpawnPoint.allBots != null && BotSpawnPoint.allBots.Contains(base.gameObject))
+					{
+						BotSpawnPoint.allBots.Remove(base.gameObject);
+					}
+					UnityEngine.Object.Destroy(base.gameObject);
+				}
+				CurrentDistance = Vector3.Distance(GameController.Instance.pltr.position, AttackingPlace.transform.position);
+				if (CurrentDistance > FarDistance)
+				{
+					if (BotSpawnPoint.allBots != null && BotSpawnPoint.allBots.Contains(base.gameObject))
+					{
+						BotSpawnPoint.allBots.Remove(base.gameObject);
+					}
+					UnityEngine.Object.Destroy(base.gameObject);
+				}
+				if (HealthCurrent < (float)HealthMax)
+				{
+					if (BehaviourType == BotAggressiveness.Calm)
+					{
+						BehaviourType = BotAggressiveness.Aggressive;
+					}
+					else if (BehaviourType == BotAggressiveness.Weak)
+					{
+						BehaviourType = BotAggressiveness.Flee;
+					}
+				}
+				if (State == BotState.Run)
+				{
+					base.transform.rotation = Quaternion.Euler(new Vector3(0f, base.transform.rotation.eulerAngles.y + turnSpeed * Time.deltaTime, 0f));
+					base.transform.position += base.transform.forward * runSpeed * 4.5f * Time.deltaTime;
+				}
+				else if (State == BotState.Walk)
+				{
+					base.transform.rotation = Quaternion.Euler(new Vector3(0f, base.transform.rotation.eulerAngles.y + turnSpeed * Time.deltaTime, 0f));
+					base.transform.position += base.transform.forward * runSpeed * 2.5f * Time.deltaTime;
+				}
+				else if (State == BotState.Idle)
+				{
+					base.transform.rotation = Quaternion.Euler(new Vector3(0f, base.transform.rotation.eulerAngles.y, 0f));
+				}
+				wtmr = ((wtmr > 0f) ? (wtmr - Time.deltaTime) : 0f);
+				if (wtmr == 0f)
+				{
+					tmr += Time.deltaTime;
+					if (tmr > 2f)
+					{
+						tmr = 0f;
+						switch (UnityEngine.Random.Range(0, 10))
+						{
+						case 1:
+							if (Type != BotType.Animal)
+							{
+								ChangeState(BotState.Walk);
+							}
+							else
+							{
+								ChangeState(BotState.Idle);
+							}
+							break;
+						case 2:
+							ChangeState(BotState.Run);
+							break;
+						case 3:
+							ChangeState(BotState.Walk);
+							break;
+						}
+					}
+					lastSeenPlayer -= Time.deltaTime;
+					if (CurrentDistance < DistanceToFollow)
+					{
+						if (BehaviourType == BotAggressiveness.Aggressive)
+						{
+							runSpeed = MoveSpeed;
+							if ((bool)base.gameObject.GetComponent<BearSounds>())
+							{
+								base.gameObject.GetComponent<BearSounds>().SayHello();
+							}
+							if (Type == BotType.Fish)
+							{
+								if (Mathf.Abs(base.transform.position.x - pltr.position.x) + Mathf.Abs(base.transform.position.z - pltr.position.z) > 5f)
+								{
+									base.transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - base.transform.position, Vector3.up);
+									turnSpeed = 0f;
+								}
+								if (Mathf.Abs(base.transform.position.y - pltr.position.y) > 1f)
+								{
+									if (base.transform.position.y > pltr.position.y)
+									{
+										rb.AddForce(new Vector3(0f, 0f - 5f * Time.deltaTime, 0f));
+									}
+									else
+									{
+										rb.AddForce(new Vector3(0f, 5f * Time.deltaTime, 0f));
+									}
+								}
+								else if (CurrentDistance > DistanceToAttack * 2f)
+								{
+									base.transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - base.transform.position, Vector3.up);
+								}
+							}
+							else
+							{
+								base.transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - base.transform.position, Vector3.up);
+							}
+							tq = base.transform.rotation;
+							base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y, 0f));
+							attackTimer = ((attackTimer > 0f) ? (attackTimer - Time.deltaTime) : 0f);
+							if (attackTimer == 0f)
+							{
+								if (canShoot)
+								{
+									if (lastSeenPlayer < 0f)
+									{
+										wtmr = 2f;
+										turnSpeed = 0f;
+										tq = base.transform.rotation;
+										base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y + 180f, 0f));
+									}
+									else
+									{
+										canAttack = true;
+									}
+								}
+								else
+								{
+									canAttack = true;
+								}
+							}
+							else
+							{
+								canAttack = false;
+							}
+							if (canAttack)
+							{
+								if (CanAttack())
+								{
+									PlaySound(SoundAttack);
+									ChangeState(BotState.Attack);
+									canAttack = false;
+									attackTimer = AttackTime;
+									if (canShoot)
+									{
+										base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y, 0f));
+										base.transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - base.transform.position, Vector3.up);
+										tq = base.transform.rotation;
+										base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y, 0f));
+										StartCoroutine(ParticleShoot());
+										if ((float)UnityEngine.Random.Range(0, 100) < ChanceToAttack * 0.8f * (CurrentDistance / DistanceToAttack) + ChanceToAttack * 0.2f)
+										{
+											GameController.Instance.playerData.ChangeHealth(-Damage);
+										}
+									}
+									else
+									{
+										GameController.Instance.playerData.ChangeHealth(-Damage);
+									}
+								}
+								else if (State == BotState.Attack || State == BotState.Idle)
+								{
+									ChangeState(BotState.Walk);
+								}
+							}
+							if (CurrentDistance < DistanceToAttack * 0.5f)
+							{
+								if (canShoot)
+								{
+									runSpeed = MoveSpeed * 0.5f;
+								}
+								else
+								{
+									runSpeed = 0f;
+								}
+							}
+							else
+							{
+								runSpeed = MoveSpeed;
+							}
+						}
+						else if (CurrentDistance < DistanceToFollow && BehaviourType == BotAggressiveness.Calm)
+						{
+							base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y, 0f));
+							base.transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - base.transform.position, Vector3.up);
+							tq = base.transform.rotation;
+							base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y + 180f, 0f));
+							runSpeed = MoveSpeed;
+						}
+						else
+						{
+							runSpeed = MoveSpeed;
+						}
+					}
+					switch (Type)
+					{
+					case BotType.Fish:
+						if (base.transform.position.y > WaterHeight)
+						{
+							base.transform.position = new Vector3(base.transform.position.x, WaterHeight, base.transform.position.z);
+						}
+						break;
+					default:
+						if (base.transform.position.y < WaterHeight - 2.5f)
+						{
+							if (BotSpawnPoint.allBots != null && BotSpawnPoint.allBots.Contains(base.gameObject))
+							{
+								BotSpawnPoint.allBots.Remove(base.gameObject);
+							}
+							UnityEngine.Object.Destroy(base.gameObject);
+						}
+						break;
+					}
+				}
+			}
+			else
+			{
+				rotationOnDeath = tq;
+				Death();
+			}
+		}
+		else
+		{
+			DelayedDestroy();
+		}
+	}
+
+	protected virtual bool CanAttack()
+	{
+		if (canShoot)
+		{
+			Vector3 vector = GameController.Instance.pltr.position - base.transform.position;
+			Ray ray = new Ray(base.transform.position + Vector3.up * 0.6f, vector);
+			Debug.DrawRay(ray.origin, ray.direction, Color.white, ray.direction.magnitude);
+			RaycastHit hitInfo;
+			if (Physics.Raycast(ray, out hitInfo, vector.magnitude, 65536))
+			{
+				return false;
+			}
+			lastSeenPlayer = 8f;
+			return true;
+		}
+		return CurrentDistance < DistanceToAttack;
+	}
+
+	private IEnumerator ParticleShoot()
+	{
+		particleWhileAttack.SetActive(true);
+		yield return new WaitForSeconds(0.2f);
+		particleWhileAttack.SetActive(false);
+	}
+
+	public void PlaySound(AudioClip clip)
+	{
+		if (hasSound)
+		{
+			if (clip == SoundAttack)
+			{
+				sound.volume = 0.6f;
+			}
+			else
+			{
+				sound.volume = 1f;
+			}
+			if (sound.clip == null || sound.clip.name != clip.name)
+			{
+				sound.clip = clip;
+			}
+			sound.Play();
+		}
+	}
+
+	private void Death()
+	{
+		GameController.Instance.healthBarForResources.SetValue(-1f);
+		isAlive = false;
+		GameController.Instance.AddBotCounter();
+		GameController.Instance.scores += Scores;
+		GameController.Instance.PlayerXPAdd(Scores);
+		LANRIDORFlurry.Instance.pSetEventKeyVal("Death", base.gameObject.name);
+		ItemType[] bonusItems = BonusItems;
+		foreach (ItemType item in bonusItems)
+		{
+			GameController.Instance.LootTheItem(item);
+		}
+		if (BonusGameObject != null)
+		{
+			UnityEngine.Object.Instantiate(BonusGameObject, base.transform.position, Quaternion.identity);
+		}
+		GetComponent<Rigidbody>().useGravity = true;
+		State = BotState.Death;
+		if (hasSound)
+		{
+			PlaySound(SoundDeath);
+		}
+		if (AddForceWhenBotDie)
+		{
+			GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+			GetComponent<Rigidbody>().AddForce(0f, 100f, 0f);
+			GetComponent<Rigidbody>().AddTorque(200f, 100f, 375f);
+		}
+		if (WithAnimation)
+		{
+			if (IsAnimation)
+			{
+				animation.CrossFade("death");
+			}
+			else
+			{
+				animator.SetInteger("State", (int)State);
+			}
+		}
+	}
+
+	public void GetHit(float dmg)
+	{
+		HealthCurrent -= dmg;
+		if (HealthCurrent < 0f)
+		{
+			HealthCurrent = 0f;
+		}
+		GameController.Instance.healthBarForResources.SetValue(HealthCurrent / (float)HealthMax);
+		PlaySound(SoundGetHit);
+		if (CurrentDistance > DistanceToFollow)
+		{
+			StartCoroutine(Follow());
+		}
+	}
+
+	private IEnumerator Follow()
+	{
+		float tmp = DistanceToFollow;
+		DistanceToFollow = CurrentDistance * 2f;
+		yield return new WaitForSeconds(20f);
+		DistanceToFollow = tmp;
+	}
+
+	private void DelayedDestroy()
+	{
+		rb.Sleep();
+		tq = rotationOnDeath;
+		deadTimer -= Time.deltaTime;
+		if (deadTimer < 0f)
+		{
+			if (BotSpawnPoint.allBots != null && BotSpawnPoint.allBots.Contains(base.gameObject))
+			{
+				BotSpawnPoint.allBots.Remove(base.gameObject);
+			}
+			UnityEngine.Object.Destroy(base.gameObject);
+		}
+	}
+
+	private void OnTriggerEnter(Collider col)
+	{
+		if (!(col.tag == "Player") && !(HealthCurrent <= 0f))
+		{
+			if (col.gameObject.layer == LayerMask.NameToLayer("Water") && Type != BotType.Fish)
+			{
+				wtmr = 5f;
+				turnSpeed = 0f;
+				tq = base.transform.rotation;
+				base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y + 180f, 0f));
+			}
+			else if (!WithAnimation && Type != BotType.Animal)
+			{
+				wtmr = 10f;
+				turnSpeed = 0f;
+				tq = base.transform.rotation;
+				base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y + 180f + (float)UnityEngine.Random.Range(-50, 50), 0f));
+			}
+		}
+	}
+
+	private void OnTriggerExit(Collider col)
+	{
+		if (!(col.tag == "Player") && !(HealthCurrent <= 0f) && col.tag == "botBorder" && Type != BotType.Fish)
+		{
+			uwtmr = 0f;
+		}
+	}
+
+	private void OnCollisionEnter(Collision col)
+	{
+		if (!WithAnimation && Type != BotType.Animal && wtmr == 0f)
+		{
+			wtmr = 3f;
+			turnSpeed = 0f;
+			tq = base.transform.rotation;
+			base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y + 180f + (float)UnityEngine.Random.Range(-50, 50), 0f));
+		}
+	}
+
+	public void SetActive(bool on)
+	{
+		isAlive = on;
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class RandomMaterial : MonoBehaviour
+{
+    public Material[] mats;
+    public GameObject target;
+    
+    void Start()
+    {
+        target.GetComponent<SkinnedMeshRenderer>().material = mats[Random.Range(0, mats.Length)];
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TextLevel : MonoBehaviour {
+	private Text txt;
+	// Use this for initialization
+	void Awake () {
+		txt = GetComponent<Text>();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		txt.text = GameController.Instance.playerLVL.ToString();
+	}
+}

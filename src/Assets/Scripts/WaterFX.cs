@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class WaterFX : MonoBehaviour {
+	public Animator anim;
+	public Transform tr;
+	public AudioSource sndWaterFX, sndSteps, sndDamage;
+	private PlayerData pld;
+	private Rigidbody rb;
+	private float th;
+	void Awake () {
+		rb = GameObject.Find("FPSController").GetComponent<Rigidbody>();
+		pld = GameObject.Find("GameController").GetComponent<PlayerData>();
+	}
+	
+	void Update () {
+		th += Time.deltaTime;
+		if(th>1){
+			th = 0;
+		}
+		if(tr.position.y<0f){
+			if(rb.useGravity){
+				pld.energyCurrent -= 10f*Time.deltaTime;
+				if(pld.energyCurrent<0){
+					pld.healthCurrent -= 7f*Time.deltaTime;
+					if(th == 0){
+						GameController.Instance.simpleFader.StartFade(Color.red,1,1);
+						sndDamage.Play();
+					}
+				}
+			}
+
+			if(sndWaterFX.volume == 0){ sndWaterFX.volume = 1;}
+			if(sndSteps.volume == 1){ sndSteps.volume = 0;}
+
+		}else{
+			if(sndWaterFX.volume == 1){ sndWaterFX.volume = 0;}
+			if(sndSteps.volume == 0){ sndSteps.volume = 1;}
+		}
+	}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PrefabMesh : MonoBehaviour { 
+
+
+    public MeshFilter mesh;
+ 
+}
