@@ -60,11 +60,11 @@ public class BuyResource : MonoBehaviour
 	 private IEnumerator InventoryIsFull()
     {
 		           
-        if (!GameObject.Find("Canvas/Game/YourInventoryIsFull").activeInHierarchy)
+        if (!gc.inventoryIsFullInfo.activeInHierarchy)
         {
-            GameObject.Find("Canvas/Game/YourInventoryIsFull").SetActive(true);
+            gc.inventoryIsFullInfo.SetActive(true);
             yield return new WaitForSeconds(1f);
-			GameObject.Find("Canvas/Game/YourInventoryIsFull").SetActive(false);
+			gc.inventoryIsFullInfo.SetActive(false);
         }
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityStandardAssets.CinematicEffects;
 
 public class Rain : MonoBehaviour {
 

@@ -1,0 +1,23 @@
+public enum BotType
+{
+	Animal,
+	Bird,
+	Fish
+}
+
+public enum BotState
+{
+	Idle,
+	Walk,
+	Run,
+	Attack,
+	Death
+}
+
+public enum BotAggressiveness
+{
+	Calm,
+	Aggressive,
+	Weak,
+	Flee
+}
