@@ -190,6 +190,7 @@ public class PlayerController : MonoBehaviour
         if (Coll.gameObject.GetComponent<CraftingObject>())
         {
             craftingObjects.Add(Coll.GetComponent<CraftingObject>());
+            GameController.Instance.canCook = GetCraftingObject(ItemType.Campfire) != -1;
         }
         if (Coll.gameObject.layer == LayerMask.NameToLayer("Water"))
         {
@@ -205,6 +206,7 @@ public class PlayerController : MonoBehaviour
         if (Coll.gameObject.GetComponent<CraftingObject>())
         {
             craftingObjects.Remove(Coll.GetComponent<CraftingObject>());
+            GameController.Instance.canCook = GetCraftingObject(ItemType.Campfire) != -1;
         }
         if (Coll.gameObject.layer == LayerMask.NameToLayer("Water"))
         {
