@@ -211,6 +211,8 @@ public static class IslandHost
                 return Format(q.eulerAngles);
             case Color c:
                 return "RGBA(" + Format(c.r) + ", " + Format(c.g) + ", " + Format(c.b) + ", " + Format(c.a) + ")";
+            case UnityEngine.UI.ColorBlock b:
+                return "{normalColor: " + Format(b.normalColor) + ", highlightedColor: " + Format(b.highlightedColor) + "}";
             case CraftingIngredient i:
                 return i.type + " x" + i.count;
             case IDictionary d:
