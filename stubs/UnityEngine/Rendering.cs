@@ -36,7 +36,11 @@ namespace UnityEngine
         {
             get
             {
-                if (sharedMesh != null && sharedMesh != instance)
+                if (sharedMesh == null)
+                {
+                    sharedMesh = instance = new Mesh();
+                }
+                else if (sharedMesh != instance)
                 {
                     instance = new Mesh { name = sharedMesh.name + " Instance" };
                     sharedMesh = instance;

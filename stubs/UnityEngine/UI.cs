@@ -30,7 +30,7 @@ namespace UnityEngine.UI
 
     public class Slider : Behaviour
     {
-        public float value;
+        public float value { get; set; }
     }
 
     public class Scrollbar : Behaviour
