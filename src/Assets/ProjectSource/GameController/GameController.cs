@@ -221,7 +221,8 @@ public class GameController : MonoBehaviour
 
         foreach (ItemType it in Enum.GetValues(typeof(ItemType)))
         {
-            LoadItem(it);
+            if (it != ItemType.Fists)
+                LoadItem(it);
         }
 		for (int i = 0; i < weaponController.weapons.Length; i++)
 		{
@@ -299,6 +300,10 @@ public class GameController : MonoBehaviour
             SaveItem(it);
 		}
 
+        foreach (Slot s in Enum.GetValues(typeof(Slot)))
+        {
+            PlayerPrefs.DeleteKey(s.ToString());
+        }
         foreach (var slot in Slots.Keys)
         {
             PlayerPrefs.SetString(slot.ToString(), Slots[slot].ToString());
