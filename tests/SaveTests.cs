@@ -71,6 +71,8 @@ public class SaveTests
         Assert.Equal(durability, GameController.Instance.weaponController.weapons[1].Durability);
         Assert.Equal(new Vector3(6, 4, 3), GameObject.Find("FPSController").transform.position);
         Assert.False(GameController.Instance.intro.activeSelf);
+        Assert.InRange(GameController.Instance.daynight.stime, PlayerPrefs.GetFloat("daytime"), PlayerPrefs.GetFloat("daytime") + 2);
+        Assert.InRange(GameController.Instance.playerData.fulnessCurrent, PlayerPrefs.GetInt("Fullnes") - 1, 99);
         LootItem box = GameObject.Find("BBox(Clone)").GetComponent<LootItem>();
         Assert.Equal(new Vector3(4, 0.5f, 8), box.transform.position);
         Assert.Equal(wood, box.whatToLoot.Single(i => i.type == ItemType.Wood).count);
