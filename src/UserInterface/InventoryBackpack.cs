@@ -47,6 +47,7 @@ public class InventoryBackpack : InventoryPanel {
 			itemsDictionary.Remove (type);
 			Destroy (item.gameObject);
 			GameController.Instance.playerData.InventorySize--;
+			InventoryHotPanel.Instance.RemoveItem (type);
 		}
 	}
 

@@ -97,6 +97,10 @@ public class InventoryItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 	}
 
 	public void OnBeginDrag (PointerEventData eventData){
+		itemBeingDragged = Instantiate (this);
+		itemBeingDragged.parentInventory = parentInventory;
+		itemBeingDragged.count = count;
+		StartCoroutine (PrepareToDrag ());
 	}
 
 	IEnumerator PrepareToDrag(){
@@ -116,6 +120,10 @@ public class InventoryItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 	}
 
 	public void OnEndDrag (PointerEventData eventData){
+		if (itemBeingDragged.parentInventory == parentInventory) {
+			Destroy (itemBeingDragged.gameObject);
+		}
+		itemBeingDragged = null;
 	}
 
 	public void ItemClick(){

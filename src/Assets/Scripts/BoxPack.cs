@@ -134,6 +134,7 @@ public class BoxPack : InventoryPanel
 		if (itemsDictionary.ContainsKey(type))
 		{
 			item = itemsDictionary[type];
+			CanPoot = true;
 			if (count <= 0)
 			{
 				itemsDictionary.Remove(type);
