@@ -93,7 +93,7 @@ public static partial class IslandScenes
         wc.arm = wc.armRotator = arm.transform;
         Weapon bow = Weapon(arm, "Bow", ItemType.Bow, WeaponType.Bow, 10, 0, 0);
         bow.arrowPrefab = arrowPrefab;
-        bow.arrowPlace = Go("ArrowPlace", bow.gameObject).transform;
+        bow.arrowPlace = Go("ArrowPlace", bow.gameObject, 0, 0, 0.5f).transform;
         Weapon rod = Weapon(arm, "FishingPole", ItemType.FishingPole, WeaponType.FishingRod, 1, 0, 0);
         Fishing fishing = rod.fishing = Go("Tip", rod.gameObject, 0, 0, 3).AddComponent<Fishing>();
         fishing.fishingRodWeapon = rod;
@@ -196,8 +196,11 @@ public static partial class IslandScenes
 
         Tree("Tree", island, 0, 2, -10, "Wood 3");
         Tree("FarTree", island, 0, 2, -200, "Wood 3");
-        TreeController rock = Tree("Rock", island, -10, 2, -10, "Stone 2");
+        TreeController rock = Tree("Rock", island, -10, 2, -10, "Stone 4");
         rock.isNonDestroyed = true;
+        rock.isRandom = true;
+        rock.P = new[] { 50f };
+        rock.startCount = new[] { 1 };
         rock.ArmorClassW = 0;
         TreeController plant = Tree("FlowerPlant", island, -20, 2, -10, "Flower 1");
         Flower flower = Go("Bloom", plant.gameObject).AddComponent<Flower>();
