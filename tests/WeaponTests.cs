@@ -151,7 +151,7 @@ public class WeaponTests
         Begin("Bow", "Arrow 3");
         Equip("Bow");
         Weapon bow = W("Bow");
-        Island.Run("move FPSController 20 1 -25", "call FPSController WeaponController SetFire true", "wait 0.5");
+        Island.Run("move FPSController 20 1 -23", "call FPSController WeaponController SetFire true", "wait 0.5");
         Assert.Equal(1, IslandHost.Find("FPSController/Main Camera/Arm/Bow/ArrowPlace").transform.childCount);
         Assert.False(bow.bowIsPulled);
         Island.Run("wait 0.6", "move Island/Deer 20 1 -20");
