@@ -217,6 +217,7 @@ public static partial class IslandScenes
         place.AddComponent<MeshRenderer>().enabled = false;
         Box(place, 2, 2, 2).enabled = false;
         Box(Go("RadiationZone", island, -30, 1, -30), 10, 4, 10, true).gameObject.AddComponent<RadiationZone>();
+        Box(Go("RadiationZone2", island, -30, 1, -38), 10, 4, 10, true).gameObject.AddComponent<RadiationZone>().radiationResistance = 5;
         Box(Go("Thorns", island, -30, 1, -10), 2, 2, 2, true).gameObject.AddComponent<PeriodicAttack>();
 
         Building(ItemType.Boat, island, -13, 1, 65).name = "Boat";

@@ -24,6 +24,8 @@ public class RandomRain : MonoBehaviour {
 	        else
 	        {
                 timer = Random.Range(60f, 240f);
+                rain.prain.enableEmission = false;
+                rain.prain2.enableEmission = false;
             }
 	    }
 	}

@@ -29,6 +29,7 @@ public class RadiationZone : MonoBehaviour {
         {
             if (availList.Contains(this))
                 availList.Remove(this);
+            availList.RemoveAll(zone => zone == null);
 
             if (GameController.Instance.soundRadiation.isPlaying && availList.Count == 0)
             {
