@@ -207,6 +207,7 @@ public static partial class IslandScenes
         ChangeObjectToPrefab change = forest.AddComponent<ChangeObjectToPrefab>();
         change.objects = new[] { Go("Stump1", forest).transform, Go("Stump2", forest, 3, 0, 0).transform };
         change.prefab = pinePrefab;
+        change.doIt = true;
 
         Building(ItemType.Campfire, island, -10, 1, 10).name = "Campfire";
         gc.bbed = Building(ItemType.BBed, island, -10, 1, 20).GetComponent<Sleeping>();
@@ -242,6 +243,11 @@ public static partial class IslandScenes
         travel.upperLevel = 1;
         travel.upperPosition = Go("Top", rope, 0, 20, 0);
         travel.lowerPosition = Go("Bottom", rope, 0, 1, 0);
+        GameObject ice = Go("TravelRope4", island, 40, 0, -30);
+        TravelRope iceRope = ice.AddComponent<TravelRope>();
+        iceRope.upperLevel = 4;
+        iceRope.upperPosition = Go("Top", ice, 0, 20, 0);
+        iceRope.lowerPosition = Go("Bottom", ice, 0, 1, 0);
         TravelRock(island, "TravelRock1", 0);
         TravelRock(island, "TravelRock2", 20);
         GameObject part = Go("MapPart1", island, 30, 1, 30);
@@ -250,7 +256,7 @@ public static partial class IslandScenes
         piece.iPart = 1;
         piece.mapa = mapPart;
         piece.partmapa = mapFog;
-        piece.coin = part.AddComponent<AudioSource>();
+        piece.coin = Sound(sounds, "Coin");
         gc.PMapa = new[] { part };
 
         Animal<BotController>(island, "Deer", BotType.Animal, BotAggressiveness.Weak, 15, "Meat Leather").transform.localPosition = new Vector3(20, 1, -20);
