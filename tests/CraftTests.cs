@@ -7,17 +7,6 @@ public class CraftTests
 {
     const string Grid = "Canvas/Game/Inventory/Recipes/Grid/", Details = "Canvas/Game/Inventory/Details/";
 
-    static void Play(params string[] loot)
-    {
-        Island.Start("game");
-        Island.Run("wait 0.5", "call GameController GameController SwitchIntro false", "call GameController GameController OpenTutor",
-            "call Canvas/Tutor GameObject SetActive false", "call GameController GameController SetPause false", "wait 0.2");
-        foreach (string stack in loot)
-        {
-            Island.Run("call GameController GameController LootTheItem " + stack);
-        }
-    }
-
     static void OpenInventory()
     {
         Island.Run("call Canvas/Game/Playing GameObject SetActive false", "call Canvas/Game/Inventory GameObject SetActive true", "wait 0.1");
@@ -26,11 +15,6 @@ public class CraftTests
     static void Choose(string recipe)
     {
         Island.Run("call \"" + Grid + recipe + "Recipe(Clone)\" RecipeItem ItemClick");
-    }
-
-    static int Has(ItemType type)
-    {
-        return InventoryBackpack.Instance.itemsDictionary.TryGetValue(type, out InventoryItem item) ? item.count : 0;
     }
 
     static string Text(string path)
@@ -51,7 +35,7 @@ public class CraftTests
     [Fact]
     public void CraftWindowListsTheRecipesOfItsListAndColoursThem()
     {
-        Play("Wood 2", "Stone 1");
+        Island.Play("Wood 2", "Stone 1");
         OpenInventory();
 
         Assert.Equal(11, Listed().Length);
@@ -70,7 +54,7 @@ public class CraftTests
     [Fact]
     public void CraftingWaitsThenSwapsIngredientsForTheResultAndWearsTheTool()
     {
-        Play("Wood 5", "Stone 4", "Axe 1");
+        Island.Play("Wood 5", "Stone 4", "Axe 1");
         Island.Run("call GameController GameController Equip Axe");
         Weapon axe = IslandHost.Find("FPSController/Main Camera/Arm/Axe").GetComponent<Weapon>();
         axe.Durability = 10;
@@ -79,14 +63,14 @@ public class CraftTests
         Assert.Equal(new[] { "5/2", "4/2", "Axe" }, new[] { Text("Ingredient1/Count"), Text("Ingredient2/Count"), Text("Ingredient3/Count") });
 
         Island.Run("call Canvas/Game/Inventory/Details RecipeDetails Craft", "wait 1");
-        Assert.Equal(0, Has(ItemType.PickAxe));
+        Assert.Equal(0, Island.Count(ItemType.PickAxe));
         Island.Run("wait 1.5");
-        Assert.Equal(new[] { 1, 3, 2, 1 }, new[] { Has(ItemType.PickAxe), Has(ItemType.Wood), Has(ItemType.Stone), Has(ItemType.Axe) });
+        Assert.Equal(new[] { 1, 3, 2, 1 }, new[] { Island.Count(ItemType.PickAxe), Island.Count(ItemType.Wood), Island.Count(ItemType.Stone), Island.Count(ItemType.Axe) });
         Assert.Equal(5, axe.Durability);
 
         Island.Run("call Canvas/Game/Inventory/Details RecipeDetails Craft", "wait 2.5");
-        Assert.Equal(2, Has(ItemType.PickAxe));
-        Assert.Equal(0, Has(ItemType.Axe));
+        Assert.Equal(2, Island.Count(ItemType.PickAxe));
+        Assert.Equal(0, Island.Count(ItemType.Axe));
         Assert.Equal(ItemType.Fists, GameController.Instance.weaponController.currentWeaponType);
         Assert.Equal(Color.red, IslandHost.Find(Details + "Ingredient3/Count").GetComponent<Text>().color);
     }
@@ -94,12 +78,12 @@ public class CraftTests
     [Fact]
     public void CraftIsRefusedWithItsText()
     {
-        Play("Wood 3", "Fiber 3", "Meat 1");
+        Island.Play("Wood 3", "Fiber 3", "Meat 1");
         OpenInventory();
         Choose("Pick Axe");
         Island.Run("call Canvas/Game/Inventory/Details RecipeDetails Craft", "wait 2.5");
         Assert.Equal(Color.red, IslandHost.Find(Details + "Craft").GetComponent<Image>().color);
-        Assert.Equal(new[] { 0, 3 }, new[] { Has(ItemType.PickAxe), Has(ItemType.Wood) });
+        Assert.Equal(new[] { 0, 3 }, new[] { Island.Count(ItemType.PickAxe), Island.Count(ItemType.Wood) });
 
         Choose("Bow");
         Assert.Equal("Level 2 is required", Text("Craft/Label"));
@@ -114,7 +98,7 @@ public class CraftTests
         Choose("Axe");
         Assert.Equal("Inventory    is full", Text("Craft/Label"));
         Island.Run("call Canvas/Game/Inventory/Details RecipeDetails Craft", "wait 2.5");
-        Assert.Equal(new[] { 0, 3 }, new[] { Has(ItemType.Axe), Has(ItemType.Wood) });
+        Assert.Equal(new[] { 0, 3 }, new[] { Island.Count(ItemType.Axe), Island.Count(ItemType.Wood) });
         Choose("Arrow");
         Assert.Equal("Craft", Text("Craft/Label"));
     }
@@ -122,9 +106,9 @@ public class CraftTests
     [Fact]
     public void CampfireAreaOpensTheCookListAndLetsTheMeatBeCooked()
     {
-        Play("Meat 2");
+        Island.Play("Meat 2");
         Island.Run("call GameController GameController Cook");
-        Assert.Equal(2, Has(ItemType.Meat));
+        Assert.Equal(2, Island.Count(ItemType.Meat));
 
         Island.Run("move FPSController -10 1 10", "wait 0.2");
         Assert.Equal(RecipeList.Cook, GameController.Instance.playerData.recList);
@@ -134,12 +118,12 @@ public class CraftTests
         Assert.Equal("Craft", Text("Craft/Label"));
 
         Island.Run("call GameController GameController Cook");
-        Assert.Equal(new[] { 1, 1 }, new[] { Has(ItemType.Meat), Has(ItemType.FriedMeat) });
+        Assert.Equal(new[] { 1, 1 }, new[] { Island.Count(ItemType.Meat), Island.Count(ItemType.FriedMeat) });
         Assert.False(GameController.Instance.inventorypanel.activeSelf);
 
         Island.Run("move FPSController 0 1 0", "wait 0.2", "call GameController GameController Cook");
         Assert.Equal(RecipeList.Main, GameController.Instance.playerData.recList);
-        Assert.Equal(new[] { 1, 1 }, new[] { Has(ItemType.Meat), Has(ItemType.FriedMeat) });
+        Assert.Equal(new[] { 1, 1 }, new[] { Island.Count(ItemType.Meat), Island.Count(ItemType.FriedMeat) });
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -27,5 +28,37 @@ static class Island
             output += IslandHost.Run(command) + "\n";
         }
         return output;
+    }
+
+    public static void Play(params string[] loot)
+    {
+        Start("game");
+        Run("wait 0.5", "call GameController GameController SwitchIntro false", "call GameController GameController OpenTutor",
+            "call Canvas/Tutor GameObject SetActive false", "call GameController GameController SetPause false", "wait 0.2");
+        foreach (string item in loot)
+        {
+            Run("call GameController GameController LootTheItem " + item);
+        }
+    }
+
+    public static int Count(ItemType type)
+    {
+        return InventoryBackpack.Instance.itemsDictionary.TryGetValue(type, out InventoryItem item) ? item.count : 0;
+    }
+
+    public static string Output(params string[] commands)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            Run(commands);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
     }
 }

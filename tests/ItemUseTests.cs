@@ -8,28 +8,14 @@ public class ItemUseTests
 
     static PlayerData Data => GameController.Instance.playerData;
 
-    static void Play(params string[] loot)
-    {
-        Island.Start("game");
-        Island.Run("wait 0.5", "call GameController GameController SwitchIntro false", "call GameController GameController OpenTutor",
-            "call Canvas/Tutor GameObject SetActive false", "call GameController GameController SetPause false", "wait 0.1");
-        foreach (string item in loot)
-        {
-            Island.Run("call GameController GameController LootTheItem " + item);
-        }
-    }
-
     static string Click(string item) => "call \"" + Pack + item + "Item(Clone)\" InventoryItem ItemClick";
-
-    static int Count(ItemType type) =>
-        InventoryBackpack.Instance.itemsDictionary.TryGetValue(type, out InventoryItem item) ? item.count : 0;
 
     static T Get<T>(string path) => IslandHost.Find(path).GetComponent<T>();
 
     [Fact]
     public void EatingFoodChangesStatsByItsAmountsAndUsesItUp()
     {
-        Play("Meat", "Meat", "FirstAidAdd", "AntiRad", "Bottle");
+        Island.Play("Meat", "Meat", "FirstAidAdd", "AntiRad", "Bottle");
         Island.Run("call GameController PlayerData ChangeStats -50 -50 -50 -50 -50", "call GameController PlayerData ChangeWarm -50");
         float fulness = Data.fulnessCurrent, water = Data.waterCurrent, warm = Data.warmcurrent;
 
@@ -40,15 +26,15 @@ public class ItemUseTests
         Assert.Equal(60, Data.energyCurrent, 2);
         Assert.Equal(water + 40, Data.waterCurrent, 1);
         Assert.Equal(warm + 25, Data.warmcurrent, 1);
-        Assert.Equal(1, Count(ItemType.Meat));
-        Assert.Equal(0, Count(ItemType.FirstAidAdd) + Count(ItemType.AntiRad) + Count(ItemType.Bottle));
+        Assert.Equal(1, Island.Count(ItemType.Meat));
+        Assert.Equal(0, Island.Count(ItemType.FirstAidAdd) + Island.Count(ItemType.AntiRad) + Island.Count(ItemType.Bottle));
         Assert.Null(GameObject.Find(Pack + "Anti RadItem(Clone)"));
     }
 
     [Fact]
     public void EatingWhatIsNotFoodChangesNothing()
     {
-        Play("Wood", "YHat");
+        Island.Play("Wood", "YHat");
         Island.Run("call GameController PlayerData ChangeStats -50 -50 -50 -50 -50");
         float fulness = Data.fulnessCurrent;
 
@@ -56,14 +42,14 @@ public class ItemUseTests
 
         Assert.Equal(fulness, Data.fulnessCurrent);
         Assert.Equal(50, Data.healthCurrent);
-        Assert.Equal(1, Count(ItemType.Wood));
-        Assert.Equal(1, Count(ItemType.YHat));
+        Assert.Equal(1, Island.Count(ItemType.Wood));
+        Assert.Equal(1, Island.Count(ItemType.YHat));
     }
 
     [Fact]
     public void EquippingMakesTheToolCurrentAndShowsItsSpriteAndDurability()
     {
-        Play("Axe", "PickAxe");
+        Island.Play("Axe", "PickAxe");
         Island.Run(Click("Axe"), "wait 0.1");
         Assert.Equal(ItemType.Axe, GameController.Instance.weaponController.currentWeaponType);
         Assert.Equal("100%", Get<Text>("Canvas/Game/Playing/ScreenItem/Percent").text);
@@ -74,13 +60,13 @@ public class ItemUseTests
         Assert.Equal(new[] { ItemType.PickAxe }, InventoryEquipped.Instance.itemsDictionary.Keys);
         Assert.Equal("PickAxe", Get<Image>("Canvas/Game/Playing/ScreenItem/Tool").sprite.name);
         Assert.Equal("60%", Get<Text>("Canvas/Game/Playing/ScreenItem/Percent").text);
-        Assert.Equal(1, Count(ItemType.Axe));
+        Assert.Equal(1, Island.Count(ItemType.Axe));
     }
 
     [Fact]
     public void BowAndGunLoadTheirBulletsFromTheBackpack()
     {
-        Play("Bow", "Sword", "Arrow", "Arrow", "Arrow");
+        Island.Play("Bow", "Sword", "Arrow", "Arrow", "Arrow");
         Island.Run(Click("Bow"), "wait 0.1");
         Weapon bow = Get<Weapon>("FPSController/Main Camera/Arm/Bow");
         Assert.Equal((1, 2), (bow.bulletsInMag, bow.bulletsMag));
@@ -96,19 +82,19 @@ public class ItemUseTests
     [Fact]
     public void WearingFillsTheSlotAndAddsStatsTakingOffGivesThemBack()
     {
-        Play("YHat", "YBody");
+        Island.Play("YHat", "YBody");
         Island.Run(Click("Hat"), Click("Jacket"), "wait 0.1");
 
         Assert.Equal("YBody", Get<Image>("Canvas/Game/Inventory/Body").sprite.name);
         Assert.Equal(ItemType.YHat, Get<ArmoryItemSprite>("Canvas/Game/Inventory/Head").Type);
         Assert.Equal((120f, 130f, 6f, 20), (Data.healthMax, Data.warmmax, Data.WarmResistance, Data.InventoryMaxSize));
         Assert.Equal(0.15f, Data.resistance, 3);
-        Assert.Equal(0, Count(ItemType.YHat) + Count(ItemType.YBody));
+        Assert.Equal(0, Island.Count(ItemType.YHat) + Island.Count(ItemType.YBody));
 
         Island.Run("call Canvas/Game/Inventory/Head ArmoryItemSprite Onclick", "wait 0.1");
 
         Assert.Equal("EmptyHead", Get<Image>("Canvas/Game/Inventory/Head").sprite.name);
-        Assert.Equal(1, Count(ItemType.YHat));
+        Assert.Equal(1, Island.Count(ItemType.YHat));
         Assert.Equal((120f, 120f, 5f), (Data.healthMax, Data.warmmax, Data.WarmResistance));
         Assert.Equal(0.1f, Data.resistance, 3);
         Assert.False(GameController.Instance.Slots.ContainsKey(Slot.head));
@@ -117,21 +103,21 @@ public class ItemUseTests
     [Fact]
     public void ATakenSlotRefusesASecondItemAndAFullBackpackRefusesTakingOff()
     {
-        Play("YHat", "YHat", "Wood", "Stone", "Stick", "Fiber", "Flint", "Flower", "Iron", "Charcoal", "Leather", "Arrow", "Meat", "Fish", "Bottle");
+        Island.Play("YHat", "YHat", "Wood", "Stone", "Stick", "Fiber", "Flint", "Flower", "Iron", "Charcoal", "Leather", "Arrow", "Meat", "Fish", "Bottle");
         Island.Run(Click("Hat"), Click("Hat"), "wait 0.1");
-        Assert.Equal(1, Count(ItemType.YHat));
+        Assert.Equal(1, Island.Count(ItemType.YHat));
         Assert.Equal((110f, 15), (Data.warmmax, Data.InventorySize));
 
         Island.Run("call Canvas/Game/Inventory/Head ArmoryItemSprite Onclick", "call Canvas/Game/Inventory/Legs ArmoryItemSprite Onclick");
 
         Assert.Equal(ItemType.YHat, Get<ArmoryItemSprite>("Canvas/Game/Inventory/Head").Type);
-        Assert.Equal((1, 110f), (Count(ItemType.YHat), Data.warmmax));
+        Assert.Equal((1, 110f), (Island.Count(ItemType.YHat), Data.warmmax));
     }
 
     [Fact]
     public void BuildingShowsASnappedTurnedPreviewAndCreateObjPlacesIt()
     {
-        Play("BBox", "BBox");
+        Island.Play("BBox", "BBox");
         Island.Run(Click("Box"), "move FPSController 8.9 1 3", "call Canvas/Game/Playing/Rotation Slider set_value 2", "wait 0.1");
         Creator creator = GameController.Instance.creator;
         Assert.Equal(new Vector3(8, 0.5f, 8), creator.transform.position);
@@ -142,7 +128,7 @@ public class ItemUseTests
 
         GameObject box = GameObject.Find("BBox(Clone)");
         Assert.Equal(new Vector3(8, 0.5f, 8), box.transform.position);
-        Assert.Equal(1, Count(ItemType.BBox));
+        Assert.Equal(1, Island.Count(ItemType.BBox));
         Build saved = GameController.Instance.buildsaver.builds[1];
         Assert.Equal((ItemType.BBox, 8f, box), (saved.it, saved.z, saved.G_O));
         Assert.Equal(90, saved.b, 2);
@@ -152,7 +138,7 @@ public class ItemUseTests
     [Fact]
     public void AFloorOnlyItemPlacesOnlyOnItsMeshPlace()
     {
-        Play("BWall");
+        Island.Play("BWall");
         Island.Run(Click("Wall"), "wait 0.1");
         GameObject place = GameObject.Find("Island/WallPlace");
         Assert.True(place.GetComponent<MeshRenderer>().enabled);
@@ -160,12 +146,12 @@ public class ItemUseTests
         Island.Run("call Creator Creator CreateObj", "wait 0.1");
         GameObject wall = GameObject.Find("BWall(Clone)");
         Assert.Equal(-1000, wall.transform.position.y);
-        Assert.Equal(1, Count(ItemType.BWall));
+        Assert.Equal(1, Island.Count(ItemType.BWall));
 
         Island.Run("move FPSController -20 1 26", "wait 0.1", "call Creator Creator CreateObj", "wait 0.1");
 
         Assert.Equal(place.transform.position, wall.transform.position);
-        Assert.Equal(0, Count(ItemType.BWall));
+        Assert.Equal(0, Island.Count(ItemType.BWall));
         Assert.False(place.GetComponent<MeshRenderer>().enabled);
         Assert.False(GameController.Instance.creator.canbuild);
     }
@@ -173,7 +159,7 @@ public class ItemUseTests
     [Fact]
     public void CancelAndDeleteTakeThePreviewBackAndKeepTheItem()
     {
-        Play("BBox", "BWall");
+        Island.Play("BBox", "BWall");
         Island.Run(Click("Box"), "wait 0.1", "call Creator Creator CancelCreate", "wait 0.1");
         Assert.Null(GameObject.Find("BBox(Clone)"));
 
@@ -181,7 +167,7 @@ public class ItemUseTests
 
         Assert.Null(GameObject.Find("BWall(Clone)"));
         Assert.False(GameObject.Find("Island/WallPlace").GetComponent<MeshRenderer>().enabled);
-        Assert.Equal((1, 1), (Count(ItemType.BBox), Count(ItemType.BWall)));
+        Assert.Equal((1, 1), (Island.Count(ItemType.BBox), Island.Count(ItemType.BWall)));
         Assert.Equal(ItemType.Fists, GameController.Instance.creator.objtype);
     }
 }

@@ -12,28 +12,6 @@ public class SaveTests
         "call Canvas/Tutor GameObject SetActive false", "call GameController GameController SetPause false"
     };
 
-    static int Count(ItemType type)
-    {
-        var items = InventoryBackpack.Instance.itemsDictionary;
-        return items.ContainsKey(type) ? items[type].count : 0;
-    }
-
-    static string Output(params string[] commands)
-    {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            Island.Run(commands);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
-
     [Fact]
     public void AutosaveKeepsItemsClothesDurabilityPlaceAndBoxesForTheNextRun()
     {
@@ -62,10 +40,10 @@ public class SaveTests
 
         Island.Start("game", freshPrefs: false);
         Island.Run("wait 0.5");
-        Assert.Equal(1, Count(ItemType.Fists));
-        Assert.Equal(1, Count(ItemType.Axe));
-        Assert.Equal(0, Count(ItemType.Wood));
-        Assert.Equal(0, Count(ItemType.YHat));
+        Assert.Equal(1, Island.Count(ItemType.Fists));
+        Assert.Equal(1, Island.Count(ItemType.Axe));
+        Assert.Equal(0, Island.Count(ItemType.Wood));
+        Assert.Equal(0, Island.Count(ItemType.YHat));
         Assert.Equal(ItemType.YHat, GameController.Instance.Slots[Slot.head]);
         Assert.Equal(ItemType.YHat, GameController.Instance.Head.Type);
         Assert.Equal(durability, GameController.Instance.weaponController.weapons[1].Durability);
@@ -112,8 +90,8 @@ public class SaveTests
             Island.Run("wait 0.3", "call GameController GameController SaveAllItems");
             Assert.Equal(new[] { Slot.body }, GameController.Instance.Slots.Keys.ToArray());
             Assert.Equal(ItemType.Fists, GameController.Instance.Head.Type);
-            Assert.Equal(1, Count(ItemType.YHat));
-            Assert.Equal(1, Count(ItemType.Fists));
+            Assert.Equal(1, Island.Count(ItemType.YHat));
+            Assert.Equal(1, Island.Count(ItemType.Fists));
         }
     }
 
@@ -125,14 +103,14 @@ public class SaveTests
         Island.Run("call GameController GameController LootTheItem Wood 3", "call GameController GameController SaveAllItems",
             "call GameController GameController SetPause true", "call GameController GameController Replay", "wait 0.5");
         GameController old = GameController.Instance;
-        Assert.Equal(3, Count(ItemType.Wood));
+        Assert.Equal(3, Island.Count(ItemType.Wood));
         Assert.False(PlayerPrefs.HasKey("PPX"));
 
         Island.Run("wait 0.5");
         Assert.NotSame(old, GameController.Instance);
         Assert.Equal(1f, Time.timeScale);
-        Assert.Equal(0, Count(ItemType.Wood));
-        Assert.Equal(1, Count(ItemType.Fists));
+        Assert.Equal(0, Island.Count(ItemType.Wood));
+        Assert.Equal(1, Island.Count(ItemType.Fists));
         Assert.False(PlayerPrefs.HasKey("item18"));
         Island.Run("call GameController GameController SwitchIntro false", "call GameController GameController OpenTutor");
         Assert.False(GameController.Instance.tutor.activeSelf);
@@ -159,13 +137,13 @@ public class SaveTests
     public void MenuStartsTheGameLinksOutAndShowsAnAdOnEverySecondReturn()
     {
         Island.Start("menu");
-        string links = Output("wait 0.2", "call Menu MenuManager OpenGameURL https://example.com/games", "call Menu/YouTube ButtonYouTube OpenUrlYouTube");
+        string links = Island.Output("wait 0.2", "call Menu MenuManager OpenGameURL https://example.com/games", "call Menu/YouTube ButtonYouTube OpenUrlYouTube");
         Assert.Contains("OpenURL: https://example.com/games", links);
         Assert.Contains("OpenURL: https://www.youtube.com/", links);
 
         Island.Run("call Menu MenuManager LoadLevel game", "wait 0.3");
         GameController.Instance.playerController.money = 450;
-        string first = Output("call GameController GameController LoadMenu", "wait 0.2");
+        string first = Island.Output("call GameController GameController LoadMenu", "wait 0.2");
         Assert.NotNull(GameObject.Find("Menu"));
         Assert.Equal(450, PlayerPrefs.GetInt("money"));
         Assert.Equal(1, PlayerPrefs.GetInt("ADS_EXITTOMENU"));
@@ -173,7 +151,7 @@ public class SaveTests
 
         Island.Run("call Menu MenuManager LoadLevel game", "wait 0.3");
         Assert.Equal(450, GameController.Instance.playerController.money);
-        string second = Output("call GameController GameController LoadMenu", "wait 0.2");
+        string second = Island.Output("call GameController GameController LoadMenu", "wait 0.2");
         Assert.Equal(2, PlayerPrefs.GetInt("ADS_EXITTOMENU"));
         Assert.Contains("Ad shown now", second);
     }

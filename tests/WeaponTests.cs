@@ -4,17 +4,6 @@ using Xunit;
 
 public class WeaponTests
 {
-    static void Begin(params string[] loot)
-    {
-        Island.Start("game");
-        Island.Run("wait 0.5", "call GameController GameController SwitchIntro false", "call GameController GameController OpenTutor",
-            "call Canvas/Tutor GameObject SetActive false", "call GameController GameController SetPause false", "wait 0.2");
-        foreach (string item in loot)
-        {
-            Island.Run("call GameController GameController LootTheItem " + item);
-        }
-    }
-
     static void Equip(string itemName)
     {
         Island.Run("call \"Canvas/Game/Inventory/Backpack/" + itemName + "Item(Clone)\" InventoryItem ItemClick");
@@ -30,11 +19,6 @@ public class WeaponTests
         return IslandHost.Find(path).GetComponent<T>();
     }
 
-    static int Count(ItemType type)
-    {
-        return InventoryBackpack.Instance.itemsDictionary.TryGetValue(type, out InventoryItem item) ? item.count : 0;
-    }
-
     static Weapon W(string name)
     {
         return Get<Weapon>("FPSController/Main Camera/Arm/" + name);
@@ -43,7 +27,7 @@ public class WeaponTests
     [Fact]
     public void AxeSwingsChopTheTreeIntoWood()
     {
-        Begin("Axe");
+        Island.Play("Axe");
         Equip("Axe");
         TreeController tree = Get<TreeController>("Island/Tree");
         Island.Run("move FPSController 0 1 -11.5");
@@ -57,7 +41,7 @@ public class WeaponTests
         Fire("0.1");
         Island.Run("wait 0.1");
         Assert.False(tree);
-        Assert.Equal(3, Count(ItemType.Wood));
+        Assert.Equal(3, Island.Count(ItemType.Wood));
         Assert.Equal(1, GameController.Instance.scores);
         Assert.Equal(1, GameController.Instance.playerXP);
         Assert.False(GameController.Instance.healthBarForResources.gameObject.activeSelf);
@@ -66,7 +50,7 @@ public class WeaponTests
     [Fact]
     public void RockRefillsWithRandomStoneAndTiredSwingsAndFistsDoNothing()
     {
-        Begin("PickAxe");
+        Island.Play("PickAxe");
         Island.Run("move FPSController -10 1 -11.5", "call GameController PlayerData ChangeEnergy -97");
         Fire("0.3");
         Assert.False(Get<BoxCollider>("FPSController/MeleeTrigger").enabled);
@@ -84,27 +68,27 @@ public class WeaponTests
         Assert.True(rock);
         Assert.Equal(2, rock.treeHealth);
         Assert.Equal(1, GameController.Instance.scores);
-        Assert.InRange(Count(ItemType.Stone), 1, 3);
+        Assert.InRange(Island.Count(ItemType.Stone), 1, 3);
     }
 
     [Fact]
     public void WornOutAxeBreaksBackToFists()
     {
-        Begin("Axe", "Axe");
+        Island.Play("Axe", "Axe");
         Equip("Axe");
         W("Axe").Durability = 1;
         Island.Run("move FPSController 0 1 -11.5");
         Fire("0.1");
         Island.Run("wait 1.2");
         Assert.Equal(ItemType.Fists, GameController.Instance.weaponController.currentWeaponType);
-        Assert.Equal(1, Count(ItemType.Axe));
+        Assert.Equal(1, Island.Count(ItemType.Axe));
         Assert.Equal(50, W("Axe").Durability);
     }
 
     [Fact]
     public void MeleeAndFlareGunHitTheDeer()
     {
-        Begin("Sword", "Oil", "Oil");
+        Island.Play("Sword", "Oil", "Oil");
         BotController deer = Get<BotController>("Island/Deer");
         Island.Run("move FPSController 20 1 -21.6", "move Island/Deer 20 1 -20");
         Fire("0.1");
@@ -127,16 +111,16 @@ public class WeaponTests
         Fire("0.1");
         Island.Run("wait 0.3");
         Assert.Equal(0, gun.bulletsInMag);
-        Assert.Equal(2, Count(ItemType.Oil));
+        Assert.Equal(2, Island.Count(ItemType.Oil));
         Island.Run("wait 1.5");
         Assert.Equal(3, gun.bulletsInMag);
-        Assert.Equal(1, Count(ItemType.Oil));
+        Assert.Equal(1, Island.Count(ItemType.Oil));
     }
 
     [Fact]
     public void EmptyGunAndBowDoNotShoot()
     {
-        Begin("Sword", "Bow");
+        Island.Play("Sword", "Bow");
         Equip("Flare Gun");
         Fire("0.5");
         Assert.False(IslandHost.Find("GlobalFire").activeSelf);
@@ -148,7 +132,7 @@ public class WeaponTests
     [Fact]
     public void PulledArrowFliesIntoTheDeerAndTheTreeThenGoes()
     {
-        Begin("Bow", "Arrow 3");
+        Island.Play("Bow", "Arrow 3");
         Equip("Bow");
         Weapon bow = W("Bow");
         Island.Run("move FPSController 20 1 -23", "call FPSController WeaponController SetFire true", "wait 0.5");
@@ -159,10 +143,10 @@ public class WeaponTests
         Island.Run("call FPSController WeaponController SetFire false", "wait 0.6");
         Arrow arrow = Get<BotController>("Island/Deer").GetComponentInChildren<Arrow>();
         Assert.True(arrow.hasHit);
-        Assert.Equal(2, Count(ItemType.Meat) + Count(ItemType.Leather));
+        Assert.Equal(2, Island.Count(ItemType.Meat) + Island.Count(ItemType.Leather));
         Island.Run("wait 1.5");
         Assert.Equal(1, bow.bulletsInMag);
-        Assert.Equal(2, Count(ItemType.Arrow));
+        Assert.Equal(2, Island.Count(ItemType.Arrow));
 
         Island.Run("move FPSController 0 1 -16");
         Fire("1.1");
@@ -176,7 +160,7 @@ public class WeaponTests
     [Fact]
     public void CastOntoTheRiverCatchesAFish()
     {
-        Begin("FishingPole");
+        Island.Play("FishingPole");
         Equip("Fishing Pole");
         Weapon rod = W("FishingPole");
         rod.fishingChance = -1;
@@ -187,14 +171,14 @@ public class WeaponTests
         Assert.InRange(Get<Image>("Canvas/Game/Playing/FishingTimer/Circle/Fill").fillAmount, 0.45f, 0.55f);
         Assert.True(IslandHost.Find("Canvas/Game/Playing/FishingTimer/Circle").activeSelf);
         Island.Run("wait 10.5");
-        Assert.Equal(1, Count(ItemType.Fish));
+        Assert.Equal(1, Island.Count(ItemType.Fish));
         Assert.False(IslandHost.Find("Canvas/Game/Playing/FishingTimer/Circle").activeSelf);
     }
 
     [Fact]
     public void FishingOnLandOrWalkingAwayReelsIn()
     {
-        Begin("FishingPole");
+        Island.Play("FishingPole");
         Equip("Fishing Pole");
         Weapon rod = W("FishingPole");
         Fire("0.1");
@@ -209,13 +193,13 @@ public class WeaponTests
         Assert.Equal(0, rod.fishTimer);
         Assert.True(rod.canFire);
         Island.Run("wait 20");
-        Assert.Equal(0, Count(ItemType.Fish));
+        Assert.Equal(0, Island.Count(ItemType.Fish));
     }
 
     [Fact]
     public void FlowerGrowsAndDoublesItsPlantsLoot()
     {
-        Begin();
+        Island.Play();
         Flower flower = Get<Flower>("Island/FlowerPlant/Bloom");
         TreeController plant = Get<TreeController>("Island/FlowerPlant");
         Island.Run("wait 10");
