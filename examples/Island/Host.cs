@@ -221,7 +221,7 @@ public static class IslandHost
                 return "[" + string.Join(", ", e.Cast<object>().Select(Format)) + "]";
         }
         Type type = v.GetType();
-        if (type.IsClass && type.IsSerializable)
+        if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false))
         {
             return "{" + string.Join(", ", type.GetFields().Select(f => f.Name + ": " + Format(f.GetValue(v)))) + "}";
         }
