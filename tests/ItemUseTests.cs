@@ -64,6 +64,24 @@ public class ItemUseTests
     }
 
     [Fact]
+    public void TheStoneAxeAndTheKnifeBecomeCurrentAndChopTheTreeByTheirOwnCoefficients()
+    {
+        Island.Play("Club", "Knife");
+        TreeController tree = Get<TreeController>("Island/Tree");
+        string[] swing = { "move FPSController 0 1 -11.5", "call FPSController WeaponController SetFire true", "wait 0.1", "call FPSController WeaponController SetFire false" };
+
+        Island.Run(Click("Stone Axe"));
+        Island.Run(swing);
+        Assert.Equal(ItemType.Club, GameController.Instance.weaponController.currentWeaponType);
+        Assert.Equal(5 - 3 * (0.5f + 0.5f), tree.treeHealth, 3);
+
+        Island.Run(Click("Knife"), "wait 0.6");
+        Island.Run(swing);
+        Assert.Equal(ItemType.Knife, GameController.Instance.weaponController.currentWeaponType);
+        Assert.Equal(2 - 4 * (0.3f + 0.1f), tree.treeHealth, 3);
+    }
+
+    [Fact]
     public void BowAndGunLoadTheirBulletsFromTheBackpack()
     {
         Island.Play("Bow", "Sword", "Arrow", "Arrow", "Arrow");

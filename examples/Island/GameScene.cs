@@ -107,7 +107,9 @@ public static partial class IslandScenes
             Weapon(arm, "Fists", ItemType.Fists, WeaponType.Melee, 1, 1, 0.5f),
             Weapon(arm, "Axe", ItemType.Axe, WeaponType.Melee, 3, 1, 0.2f),
             bow, rod, gun,
-            Weapon(arm, "PickAxe", ItemType.PickAxe, WeaponType.Melee, 3, 0.2f, 1)
+            Weapon(arm, "PickAxe", ItemType.PickAxe, WeaponType.Melee, 3, 0.2f, 1),
+            Weapon(arm, "Knife", ItemType.Knife, WeaponType.Melee, 4, 0.3f, 0.1f),
+            Weapon(arm, "Club", ItemType.Club, WeaponType.Melee, 3, 0.5f, 0.5f)
         };
 
         GameObject melee = Go("MeleeTrigger", player);
