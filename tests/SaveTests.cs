@@ -96,6 +96,25 @@ public class SaveTests
     }
 
     [Fact]
+    public void AWornJacketsBagSlotsHoldEveryKindAtTheNextRun()
+    {
+        Island.Start("game");
+        Island.Run(Play);
+        Island.Run("call GameController GameController LootTheItem YBody 1", "wait 0.1", "call \"Canvas/Game/Inventory/Backpack/JacketItem(Clone)\" InventoryItem ItemClick");
+        foreach (string kind in "Axe PickAxe Knife Club Bow FishingPole Meat FriedMeat Fish Bottle AntiRad HealPotion HealthPack FirstAidAdd CarrotSeed CornSeed SunflowerSeed Wood Stone".Split(' '))
+        {
+            Island.Run("call GameController GameController LootTheItem " + kind + " 1");
+        }
+        Island.Run("call GameController GameController SaveAllItems");
+
+        Island.Start("game", freshPrefs: false);
+        Island.Run("wait 0.3");
+        Assert.Equal(20, GameController.Instance.playerData.InventoryMaxSize);
+        Assert.Equal(20, InventoryBackpack.Instance.itemsDictionary.Count);
+        Assert.Equal(1, Island.Count(ItemType.Stone));
+    }
+
+    [Fact]
     public void ReplayClearsTheGameAndLoadsItAnewAfterItsDelay()
     {
         Island.Start("game");

@@ -219,11 +219,6 @@ public class GameController : MonoBehaviour
 
         GameObject.Find("DayNightSurvival").GetComponent<DayNightSurvival>().stime = dtime;
 
-        foreach (ItemType it in Enum.GetValues(typeof(ItemType)))
-        {
-            if (it != ItemType.Fists)
-                LoadItem(it);
-        }
 		for (int i = 0; i < weaponController.weapons.Length; i++)
 		{
 		    weaponController.weapons[i].Durability = PlayerPrefs.GetFloat("WeaponDurability" + i, weaponController.weapons[i].DurabilityMax);
@@ -259,6 +254,11 @@ public class GameController : MonoBehaviour
         foreach (var value in Slots.Values)
         {
             LoadWear(value);
+        }
+        foreach (ItemType it in Enum.GetValues(typeof(ItemType)))
+        {
+            if (it != ItemType.Fists)
+                LoadItem(it);
         }
 
         playerData.InventorySize = InventoryBackpack.Instance.itemsDictionary.Count;
