@@ -192,6 +192,11 @@ public class SurvivalTests
         Assert.False(sound.isPlaying);
         Play(Gc + "ProcessRadiation Island/RadiationZone true");
         Assert.Equal(3, Data.WarmResistance);
+        UnityEngine.Object.Instantiate(Find("Island/RadiationZone2"), new Vector3(-24, 1, -34), Quaternion.identity).GetComponent<RadiationZone>().radiationResistance = 7;
+        Play("move FPSController -27 1 -40", "wait 0.1", "move FPSController -27 1 -34", "wait 0.1");
+        Assert.Equal(5, Data.WarmResistance);
+        Play("move FPSController -27 1 -37", "wait 0.1");
+        Assert.Equal(5, Data.WarmResistance);
     }
 
     [Fact]

@@ -18,7 +18,7 @@ public class RadiationZone : MonoBehaviour {
 
             availList.Add(this);
             for (int i = 0; i < availList.Count; i ++){
-                GameController.Instance.playerData.WarmResistance = Mathf.Min(availList[i].radiationResistance);
+                GameController.Instance.playerData.WarmResistance = i == 0 ? availList[i].radiationResistance : Mathf.Min(GameController.Instance.playerData.WarmResistance, availList[i].radiationResistance);
             }
         }
     }
@@ -38,7 +38,7 @@ public class RadiationZone : MonoBehaviour {
 
             for (int i = 0; i < availList.Count; i++)
             {
-                GameController.Instance.playerData.WarmResistance = Mathf.Min(availList[i].radiationResistance);
+                GameController.Instance.playerData.WarmResistance = i == 0 ? availList[i].radiationResistance : Mathf.Min(GameController.Instance.playerData.WarmResistance, availList[i].radiationResistance);
             }
 
             if (availList.Count == 0)
