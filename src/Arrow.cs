@@ -40,7 +40,7 @@ public class Arrow : MonoBehaviour {
 	public void Shoot() {
 		Transform t_camera = Camera.main.transform;
 		RaycastHit[] hits = Physics.RaycastAll(t_camera.position, t_camera.forward, 500f);
-		RaycastHit hit = hits.FirstOrDefault(h => h.rigidbody == null || !h.rigidbody.CompareTag("Player"));;
+		RaycastHit hit = hits.OrderBy(h => h.distance).FirstOrDefault(h => h.rigidbody == null || !h.rigidbody.CompareTag("Player"));;
 
 		if (hit.collider != null)
 		{

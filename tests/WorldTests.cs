@@ -205,4 +205,15 @@ public class WorldTests
         Run("move FPSController 0 1 0", "wait 2");
         Assert.Equal(0, Get<Image>("Canvas/Fader").color.a);
     }
+
+    [Fact]
+    public void ALandBotThatLeftItsBorderIsRemoved()
+    {
+        Play();
+        GameObject border = new GameObject("Border") { tag = "botBorder" };
+        border.transform.position = new Vector3(20, 1, -20);
+        border.AddComponent<BoxCollider>().isTrigger = true;
+        Run("wait 0.1", "move Island/Deer 30 1 -20", "wait 3.5");
+        Assert.Null(GameObject.Find("Island/Deer"));
+    }
 }

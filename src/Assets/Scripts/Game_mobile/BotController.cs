@@ -115,11 +115,10 @@ public class BotController : MonoBehaviour
 		pltr = GameController.Instance.pltr;
 		tq = base.transform.rotation;
 		sound = GetComponent<AudioSource>();
-		if (SoundAttack != null && SoundDeath != null && SoundGetHit != null)
+		if (sound != null && SoundAttack != null && SoundDeath != null && SoundGetHit != null)
 		{
 			hasSound = true;
 		}
-		hasSound = true;
 		if (IsAnimation)
 		{
 			animation = AnimationObject.GetComponent<Animation>();
@@ -535,9 +534,9 @@ public class BotController : MonoBehaviour
 		GameController.Instance.PlayerXPAdd(Scores);
 		LANRIDORFlurry.Instance.pSetEventKeyVal("Death", base.gameObject.name);
 		ItemType[] bonusItems = BonusItems;
-		foreach (ItemType item in bonusItems)
+		for (int i = 0; i < bonusItems.Length; i++)
 		{
-			GameController.Instance.LootTheItem(item);
+			GameController.Instance.LootTheItem(bonusItems[i], (i < BonusItemCounts.Length) ? BonusItemCounts[i] : 1);
 		}
 		if (BonusGameObject != null)
 		{
@@ -588,7 +587,7 @@ public class BotController : MonoBehaviour
 		float tmp = DistanceToFollow;
 		DistanceToFollow = CurrentDistance * 2f;
 		yield return new WaitForSeconds(20f);
-		DistanceToFollow = tmp;
+		DistanceToFollow = Mathf.Min(tmp, DistanceToFollow);
 	}
 
 	private void DelayedDestroy()
@@ -631,7 +630,7 @@ public class BotController : MonoBehaviour
 	{
 		if (!(col.tag == "Player") && !(HealthCurrent <= 0f) && col.tag == "botBorder" && Type != BotType.Fish)
 		{
-			uwtmr = 0f;
+			uwtmr = Time.deltaTime;
 		}
 	}
 

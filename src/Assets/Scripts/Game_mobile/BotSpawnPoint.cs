@@ -107,7 +107,7 @@ public class BotSpawnPoint : MonoBehaviour
 			}
 			else
 			{
-				bots.RemoveAt(i);
+				bots.RemoveAt(i--);
 			}
 		}
 		if (type == BotType.Fish && UnityEngine.Random.Range(0, 100) < 90)
