@@ -146,6 +146,12 @@ public class LootTests
         Assert.False(Items.ContainsKey(ItemType.Iron));
         Assert.True(BoxPack.Instance.HaveItem(ItemType.Iron));
         Assert.Equal("Can`t loot", Gc.lootJournal.messages.Last().text);
+
+        BoxPack.Instance.UpdateItemCount(ItemType.Wood, -1);
+        Assert.Equal(1 + wood, BoxPack.Instance.itemsDictionary[ItemType.Wood].count);
+        BoxPack.Instance.UpdateItemCount(ItemType.Wood, -1 - wood);
+        BoxPack.Instance.UpdateItemCount(new[] { ItemType.Iron }, new[] { 0 });
+        Assert.Equal(0, BoxPack.Instance.CurrentSize);
     }
 
     [Fact]

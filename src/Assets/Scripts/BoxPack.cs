@@ -84,7 +84,7 @@ public class BoxPack : InventoryPanel
 		itemInstantiate.type = type;
 		ItemStats itemStat = ItemsSetup.Instance.itemsDictionary[type];
 
-		Image itemImage = itemInstantiate.GetComponentInChildren<Image>();
+		Image itemImage = itemInstantiate.GetComponentsInChildren<Image>().First(img => img.gameObject != itemInstantiate.gameObject);
 		itemImage.sprite = itemStat.inventoryItemSprite;
 		return itemInstantiate;
 	}
@@ -104,6 +104,7 @@ public class BoxPack : InventoryPanel
 					{
 						itemsDictionary.Remove(type[i]);
 						Destroy(item.gameObject);
+						CurrentSize--;
 					}
 					item.count = count[i];
 				}
@@ -135,10 +136,11 @@ public class BoxPack : InventoryPanel
 		{
 			item = itemsDictionary[type];
 			CanPoot = true;
-			if (count <= 0)
+			if (item.count + count <= 0)
 			{
 				itemsDictionary.Remove(type);
 				Destroy(item.gameObject);
+				CurrentSize--;
 			}
 			item.count += count;
 		}
