@@ -68,7 +68,7 @@ public class WeaponTests
         Assert.True(rock);
         Assert.Equal(2, rock.treeHealth);
         Assert.Equal(1, GameController.Instance.scores);
-        Assert.InRange(Island.Count(ItemType.Stone), 1, 3);
+        Assert.InRange(Island.Count(ItemType.Stone), 1, 4);
     }
 
     [Fact]
@@ -208,5 +208,7 @@ public class WeaponTests
         Island.Run("wait 45");
         Assert.Equal(2, plant.loot.ingredients[0].count);
         Assert.Equal(4, flower.gethealthcur);
+        flower.treec = null;
+        Assert.DoesNotContain("Exception", Island.Output("wait 1.1"));
     }
 }

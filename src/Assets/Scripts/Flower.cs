@@ -24,6 +24,7 @@ public class Flower : MonoBehaviour
       {
         GameController.Instance.playerData.ChangeStats(gethealthcur, gethealthcur, gethealthcur, gethealthcur, gethealthcur);
         Destroy(gameObject);
+        return;
       }
       if (ilife < 50)
       {

@@ -74,7 +74,7 @@ public class TreeController : MonoBehaviour {
 		}else{
 			for(int i = 0; i<loot.ingredients.Length; i++){
 				int count = startCount[i];
-				for(int j = startCount[i]+1;j<loot.ingredients[i].count;j++){
+				for(int j = startCount[i]+1;j<=loot.ingredients[i].count;j++){
 					if(Random.Range(0,100)<P[i]){
 						count++;
 					}
