@@ -61,6 +61,8 @@ public class SurvivalTests
         Assert.InRange(Data.healthCurrent, 90, 97);
         Assert.Equal(((int)Data.healthCurrent).ToString(), Text("Health/Value"));
         Assert.Equal("100", Text("Warm/Value"));
+        Data.barWater = null;
+        Assert.DoesNotContain("Exception", Play("wait 0.1"));
     }
 
     [Fact]
@@ -88,6 +90,8 @@ public class SurvivalTests
         Assert.Equal(100, Data.healthCurrent);
         Assert.Equal(1, Time.timeScale);
         Assert.False(Find("Canvas/Lose").activeSelf);
+        Play("call FPSController PlayerController Win");
+        Assert.True(Find("Canvas/Win").activeSelf && !Find("Canvas/Lose").activeSelf);
     }
 
     [Fact]

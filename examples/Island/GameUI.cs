@@ -125,6 +125,8 @@ public static partial class IslandScenes
         Btn(gc.ScreenLose, "NewLife");
         Btn(gc.ScreenLose, "Replay");
         gc.textToNewLife = Label(gc.ScreenLose, "ToNewLife");
+        gc.ScreenWin = Hidden("Win", canvas);
+        Btn(gc.ScreenWin, "Replay");
         gc.joy = Go("Joystick", canvas);
         gc.joy.AddComponent<Canvas>();
         gc.joystickImage = Img(gc.joy, "Knob");

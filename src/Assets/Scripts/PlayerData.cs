@@ -368,7 +368,10 @@ public class PlayerData : MonoBehaviour
         //keep waterCurrent within acceptable range
         waterCurrent = Mathf.Clamp(waterCurrent, 0, waterMax);
         //update water bar
-        barWater.SetCurrent((int)waterCurrent);
+        if (barWater != null)
+        {
+            barWater.SetCurrent((int)waterCurrent);
+        }
 
     }
 
@@ -389,11 +392,11 @@ public class PlayerData : MonoBehaviour
         //check bounds
         UpdateHealth();
 
-        if (lastHealth != healthCurrent)
+        if (lastHealth > healthCurrent)
         {
-            lastHealth = healthCurrent;
             this.gameObject.GetComponent<HurtCounter>().PlayerGetDamage();
         }
+        lastHealth = healthCurrent;
 
     }
     public void ChangeEnergy(float amount)
@@ -515,5 +518,11 @@ public class PlayerData : MonoBehaviour
         warmmax += warm;
         WarmResistance += warmCoaf;
         InventoryMaxSize += AddSlot;
+        barHealth.SetMax((int)healthMax);
+        barEnergy.SetMax((int)energyMax);
+        if (useWarm)
+        {
+            barWarm.SetMax((int)warmmax);
+        }
     }
 }
