@@ -69,6 +69,10 @@ public class BuildSaver : MonoBehaviour
         {
             builds[currentNum].lootM = tr.GetComponent<LootItem>();
         }
+        else
+        {
+            builds[currentNum].lootM = null;
+        }
     }
     public void ClearBuild(GameObject target2destroy)
     {

@@ -24,6 +24,7 @@ public class ChangeObjectToPrefab : MonoBehaviour
                         gb.transform.parent = transform; 
 				
 				DestroyImmediate(objects[i].gameObject);
+				objects[i] = gb.transform;
 			}
 			doIt = false;
 		}
