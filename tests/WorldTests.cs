@@ -131,6 +131,8 @@ public class WorldTests
     {
         Play("move FPSController -40 1 0", "axis Vertical 1", "wait 0.5", "axis Vertical 0", Exit);
         Assert.True(Pos("Island/Car").z > 1);
+        Run("move FPSController -40 1 30", "axis Throttle 1", "wait 1", "axis Throttle 0");
+        Assert.True(Pos("Island/Plane").y > 1 && Pos("Island/Plane").z > 30);
 
         Run("move Island/Plane -40 20 30", "move FPSController -40 20 30", "axis Vertical 1", "wait 1", "axis Vertical 0");
         VehicleAirplane plane = Get<VehicleAirplane>("Island/Plane");
@@ -204,5 +206,18 @@ public class WorldTests
         Assert.True(Get<Image>("Canvas/Fader").color.a > 0);
         Run("move FPSController 0 1 0", "wait 2");
         Assert.Equal(0, Get<Image>("Canvas/Fader").color.a);
+    }
+
+    [Fact]
+    public void PlayerLeavesEachVehicleFacingItsWay()
+    {
+        Play();
+        foreach (string vehicle in new[] { "Boat", "Car", "Plane" })
+        {
+            Transform t = Find("Island/" + vehicle).transform;
+            t.rotation = Quaternion.Euler(0, 90, 0);
+            Run($"move FPSController {t.position.x} {t.position.y} {t.position.z}", "wait 0.1", Exit);
+            Assert.Equal(90, Find("FPSController").transform.eulerAngles.y, 0);
+        }
     }
 }

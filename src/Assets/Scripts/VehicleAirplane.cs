@@ -20,7 +20,7 @@ public class VehicleAirplane : MonoBehaviour {
 		pltr.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>().m_UseHeadBob = true;
 		pltr.GetComponent<CharacterController>().enabled = true;
 		btn.transform.localScale = new Vector3(0,0,0);
-		pltr.rotation = Quaternion.Euler(0,pltr.rotation.y,0);
+		pltr.rotation = Quaternion.Euler(0,pltr.rotation.eulerAngles.y,0);
 	}
 	void Awake () {
 		lerpSpeed = 0.0025f;
@@ -46,8 +46,8 @@ public class VehicleAirplane : MonoBehaviour {
 	void FixedUpdate () {
 		h = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Horizontal");
 		v = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Vertical");
-		acc = 0;
-		qe = 0;
+		acc = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Throttle");
+		qe = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Yaw");
 		
 		if(Physics.Raycast(wheel.position, -wheel.up,1)){
 			inAir = false;
