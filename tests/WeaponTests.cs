@@ -163,7 +163,7 @@ public class WeaponTests
         Island.Play("FishingPole");
         Equip("Fishing Pole");
         Weapon rod = W("FishingPole");
-        rod.fishingChance = -1;
+        rod.fishingChance = 1;
         Island.Run("move FPSController 0 1 58");
         Fire("0.1");
         Assert.Equal(20, rod.fishTimer);
@@ -208,5 +208,17 @@ public class WeaponTests
         Island.Run("wait 45");
         Assert.Equal(2, plant.loot.ingredients[0].count);
         Assert.Equal(4, flower.gethealthcur);
+    }
+
+    [Fact]
+    public void BotGunHitsThePlayerOncePerShot()
+    {
+        Island.Play();
+        Weapon gun = new GameObject("BotGun").AddComponent<Weapon>();
+        (gun.isBot, gun.weaponType, gun.bulletsInMag, gun.baseDamage, gun.DamageCoaf, gun.attackDistance) = (true, WeaponType.Gun, 3, 10, 1, 20);
+        gun.transform.position = new Vector3(0, 1, -5);
+        gun.SetActive(true);
+        Island.Run("wait 0.1", "call BotGun Weapon Fire", "wait 1");
+        Assert.InRange(GameController.Instance.playerData.healthCurrent, 90, 92);
     }
 }

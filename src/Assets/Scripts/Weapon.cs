@@ -91,7 +91,7 @@ public class Weapon : MonoBehaviour
                 playerController = wp.GetComponent<PlayerController>();
 
             if (weaponType == WeaponType.Bow && arrowPrefab == null)
-                Resources.Load("Prefabs/ArrowPrefab.prefab");
+                arrowPrefab = Resources.Load("Prefabs/ArrowPrefab");
             if (weaponType == WeaponType.FishingRod && playerRbody == null)
                 playerRbody = playerController.GetComponent<Rigidbody>();
         }
@@ -131,7 +131,7 @@ public class Weapon : MonoBehaviour
     IEnumerator FireAction()
     {
         if(bulletsInMag > 0)
-        if(weaponType == WeaponType.Gun)
+        if(weaponType == WeaponType.Gun && !isBot)
         {
             canFire = false;
                 if (fireBall)
@@ -456,7 +456,7 @@ public class Weapon : MonoBehaviour
                     {
                         if (!fishIsCaught)
                         {
-                            if (Random.value > fishingChance)
+                            if (Random.value < fishingChance)
                             {
                                 fishIsCaught = true;                                
                             }
