@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -138,5 +139,45 @@ public class CraftTests
         Assert.Equal(new[] { ItemType.Axe, ItemType.PickAxe, ItemType.Campfire, ItemType.Bow, ItemType.Arrow, ItemType.FriedMeat }, loader.recipes.Select(r => r.result));
         Assert.Equal("Wood x2, Stone x1", string.Join(", ", loader.recipes[0].ingredients.Select(i => i.type + " x" + i.count)));
         Assert.Equal("Meat x1", string.Join(", ", loader.recipes[5].ingredients.Select(i => i.type + " x" + i.count)));
+    }
+
+    [Fact]
+    public void DataLoaderSkipsTheEmptyLastLineOfItsData()
+    {
+        string file = Path.Combine(System.AppContext.BaseDirectory, "Resources", "Data", "CraftData.txt"), data = File.ReadAllText(file);
+        File.WriteAllText(file, data + "\n");
+        try
+        {
+            Island.Start("game");
+            Island.Run("wait 8");
+        }
+        finally
+        {
+            File.WriteAllText(file, data);
+        }
+        Assert.Equal(ItemType.FriedMeat, GameController.Instance.GetComponent<DataLoader>().recipes.Last().result);
+    }
+
+    [Fact]
+    public void AFullBackpackRefusesARecipeThatNeedsAnOwnedTool()
+    {
+        Island.Play("Wood 5", "Stone 4", "Axe 1");
+        foreach (string stack in "Fiber Stick Flint Flower Iron Charcoal Leather AnimalSkin Fish Bottle Arrow".Split(' '))
+        {
+            Island.Run("call GameController GameController LootTheItem " + stack + " 1");
+        }
+        OpenInventory();
+        Choose("Pick Axe");
+        Assert.Equal("Inventory    is full", Text("Craft/Label"));
+        Assert.Equal(Color.red, IslandHost.Find(Details + "Craft").GetComponent<Image>().color);
+    }
+
+    [Fact]
+    public void ARecipeWindowListsItsRecipesWhenFirstOpened()
+    {
+        Island.Play();
+        RecipesWindow window = Object.Instantiate(IslandHost.Find("Canvas/Game/Inventory/Recipes").GetComponent<RecipesWindow>());
+        Island.Run("wait 0.1");
+        Assert.Equal(11, window.recipeItems.Count);
     }
 }

@@ -24,7 +24,7 @@ public class DataLoader : MonoBehaviour
       if (k == 10)
       {
         TextAsset tmpTextAsset = Resources.Load("Data/CraftData") as TextAsset;
-        strLines = tmpTextAsset.text.Split('\n');
+        strLines = tmpTextAsset.text.TrimEnd('\n').Split('\n');
         recipes = new CraftingRecipe[strLines.Length];
 
         for (int i = 0; i < recipes.Length; i++)

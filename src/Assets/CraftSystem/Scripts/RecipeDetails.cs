@@ -185,19 +185,22 @@ public class RecipeDetails : MonoBehaviour
                 }
             }
 
-            for (int i = recipe.ingredients.Length; i < recipe.needItems.Length + recipe.ingredients.Length; i++)
+            if (isMayCraft)
             {
-                isMayCraft = false;
+                for (int i = recipe.ingredients.Length; i < recipe.needItems.Length + recipe.ingredients.Length; i++)
+                {
+                    isMayCraft = false;
 
-                if (ingredients[i].isEnough)
-                {
-                    isMayCraft = true;
-                    break;
-                }
-                else if (GameController.Instance.playerController.GetCraftingObject(ingredients[i].Type)!=-1)
-                {
-                    isMayCraft = true;
-                    break;
+                    if (ingredients[i].isEnough)
+                    {
+                        isMayCraft = true;
+                        break;
+                    }
+                    else if (GameController.Instance.playerController.GetCraftingObject(ingredients[i].Type)!=-1)
+                    {
+                        isMayCraft = true;
+                        break;
+                    }
                 }
             }
 

@@ -36,6 +36,7 @@ public class RecipesWindow : MonoBehaviour
     {
 
         isStarted = true;
+        OnEnable();
     }
 
     //Each child chlid[i].delete; 
