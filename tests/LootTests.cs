@@ -213,4 +213,14 @@ public class LootTests
         Assert.False(InventoryHotPanel.Instance.HaveItem(ItemType.Bow));
         Assert.Equal(3, InventoryHotPanel.Instance.transform.childCount);
     }
+
+    [Fact]
+    public void AnOpenPanelTakesItsFirstButton()
+    {
+        Play("call Canvas/Game/Box GameObject SetActive true");
+        InventoryPanel panel = IslandHost.Find(BoxMine).GetComponent<InventoryBackpackBox>();
+        InventoryItem wood = InventoryBackpack.CreateItem(InventoryBackpack.Instance.itemPrefab, ItemType.Wood, 2);
+        panel.AddItemButton(wood);
+        Assert.Same(wood, panel.itemsDictionary[ItemType.Wood]);
+    }
 }

@@ -72,6 +72,6 @@ public abstract class InventoryPanel : MonoBehaviour, IDropHandler {
 		incomingItem.transform.SetParent (this.transform, false); 
 		incomingItem.parentInventory = this;
 		incomingItem.canvasGroup.blocksRaycasts = true;
-		itemsDictionary.Add (incomingItem.type, incomingItem);
+		itemsDictionary [incomingItem.type] = incomingItem;
 	}
 }
