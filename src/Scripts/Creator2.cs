@@ -243,7 +243,7 @@ public class Creator : MonoBehaviour
       {
         if (x[i] == obj)
         {
-          break;
+          continue;
         }
         if (Vector3.Distance(obj.transform.position, x[i].transform.position) < 0.1f)
         {
@@ -301,6 +301,7 @@ public class Creator : MonoBehaviour
     rend.mesh = null;
     FindAllFloor();
     canbuild = false;
+    Destroy(gameObject.GetComponent<BoxCollider>());
   }
   public void DeleteNonBuildOnject()
   {
@@ -329,5 +330,6 @@ public class Creator : MonoBehaviour
     rend.mesh = null;
     FindAllFloor();
     canbuild = false;
+    Destroy(gameObject.GetComponent<BoxCollider>());
   }
 }

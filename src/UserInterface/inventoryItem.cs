@@ -54,7 +54,7 @@ public class InventoryItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 	public bool showCount{ 
 		get{ return _showCount; }
 		set {
-			this.countText.enabled = true;
+			this.countText.enabled = value;
 			_showCount = value;
 		}
 	}
@@ -111,6 +111,7 @@ public class InventoryItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 	public void MakeItemFloating(){
 		startPosition = transform.position;
 		startParent = transform.parent;
+		transform.SetParent (floatingParent);
 		canvasGroup.blocksRaycasts = false;
 		Debug.Log ("PrepareToDrag : " + gameObject.name);
 	}

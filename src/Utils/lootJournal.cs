@@ -35,9 +35,6 @@ public class LootJournal : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		if (messages.Count > 0) {
-			messages.Clear();
-		}
 		foreach(LootMessage m in messages){
 			m.time = baseTime;
 		}

@@ -447,7 +447,7 @@ public class GameController : MonoBehaviour
 
     public void ProcessLoot(Collider other, bool isEnter)
     {
-        btnLoot.SetActive(isEnter);
+        btnLoot.SetActive(isEnter || lootsInRange.Exists(l => l != null && l != other));
         if (isEnter)
         {
             if (!lootsInRange.Contains(other))
@@ -960,21 +960,23 @@ public class GameController : MonoBehaviour
     {
         if (on)
         {
+            if (playerData.gameState == GameState.Play)
+                soundStep.volume *= 0.1f;
             Time.timeScale = 0f;
             playerData.gameState = GameState.Pause;
             HideJOY();
             soundMenu.Play();
             soundMain.Stop();
-            soundStep.volume *= 0.1f;
         }
         else
         {
+            if (playerData.gameState == GameState.Pause)
+                soundStep.volume *= 10f;
             Time.timeScale = 1f;
             playerData.gameState = GameState.Play;
             ShowJOY();
             soundMenu.Stop();
             soundMain.Play();
-            soundStep.volume *= 10f;
         }
     }
 
