@@ -35,6 +35,9 @@ public class LootJournal : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
+		if (messages.Count > 0) {
+			messages.Clear();
+		}
 		foreach(LootMessage m in messages){
 			m.time = baseTime;
 		}
