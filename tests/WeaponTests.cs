@@ -163,7 +163,7 @@ public class WeaponTests
         Island.Play("FishingPole");
         Equip("Fishing Pole");
         Weapon rod = W("FishingPole");
-        rod.fishingChance = 1;
+        rod.fishingChance = 2;
         Island.Run("move FPSController 0 1 58");
         Fire("0.1");
         Assert.Equal(20, rod.fishTimer);
