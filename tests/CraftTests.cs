@@ -161,11 +161,8 @@ public class CraftTests
     [Fact]
     public void AFullBackpackRefusesARecipeThatNeedsAnOwnedTool()
     {
-        Island.Play("Wood 5", "Stone 4", "Axe 1");
-        foreach (string stack in "Fiber Stick Flint Flower Iron Charcoal Leather AnimalSkin Fish Bottle Arrow".Split(' '))
-        {
-            Island.Run("call GameController GameController LootTheItem " + stack + " 1");
-        }
+        Island.Play("Wood 5", "Stone 4", "Axe 1", "Fiber 1", "Stick 1", "Flint 1", "Flower 1", "Iron 1", "Charcoal 1", "Leather 1",
+            "AnimalSkin 1", "Fish 1", "Bottle 1", "Arrow 1");
         OpenInventory();
         Choose("Pick Axe");
         Assert.Equal("Inventory    is full", Text("Craft/Label"));
