@@ -79,11 +79,11 @@ public class BotController : MonoBehaviour
 
 	private float attackTimer;
 
-	private float wtmr;
+	private float turnAwayTimer;
 
-	private float tmr;
+	private float stateTimer;
 
-	private float uwtmr;
+	private float borderTimer;
 
 	private float lastSeenPlayer;
 
@@ -113,7 +113,7 @@ public class BotController : MonoBehaviour
 	{
 		HealthCurrent = HealthMax;
 		pltr = GameController.Instance.pltr;
-		tq = base.transform.rotation;
+		tq = transform.rotation;
 		sound = GetComponent<AudioSource>();
 		if (sound != null && SoundAttack != null && SoundDeath != null && SoundGetHit != null)
 		{
@@ -128,7 +128,7 @@ public class BotController : MonoBehaviour
 			animator = AnimationObject.GetComponent<Animator>();
 		}
 		rb = GetComponent<Rigidbody>();
-		v0 = base.transform.position;
+		v0 = transform.position;
 	}
 
 	private void Start()
@@ -180,7 +180,7 @@ public class BotController : MonoBehaviour
 					animator.SetInteger("State", (int)State);
 					animator.SetFloat("Speed", 0.5f);
 				}
-				turnSpeed = UnityEngine.Random.Range(-45f, 45f);
+				turnSpeed = Random.Range(-45f, 45f);
 			}
 			else if (State == BotState.Run)
 			{
@@ -193,7 +193,7 @@ public class BotController : MonoBehaviour
 					animator.SetInteger("State", (int)State);
 					animator.SetFloat("Speed", 1f);
 				}
-				turnSpeed = UnityEngine.Random.Range(-65f, 65f);
+				turnSpeed = Random.Range(-65f, 65f);
 			}
 			else if (State == BotState.Attack)
 			{
@@ -222,17 +222,17 @@ public class BotController : MonoBehaviour
 		}
 		else if (State == BotState.Walk)
 		{
-			turnSpeed = UnityEngine.Random.Range(-45f, 45f);
+			turnSpeed = Random.Range(-45f, 45f);
 		}
 		else if (State == BotState.Run)
 		{
-			turnSpeed = UnityEngine.Random.Range(-65f, 65f);
+			turnSpeed = Random.Range(-65f, 65f);
 		}
 	}
 
 	private void Update()
 	{
-		if (GameController.Instance.playerData.gameState != 0)
+		if (GameController.Instance.playerData.gameState != GameState.Play)
 		{
 			return;
 		}
@@ -240,38 +240,38 @@ public class BotController : MonoBehaviour
 		{
 			if (DayNightSurvival.Instance.time > 0.5)
 			{
-				if ((bool)NightVision && NightVision.activeSelf)
+				if (NightVision && NightVision.activeSelf)
 				{
 					NightVision.SetActive(false);
 					Damage /= 1;
 				}
 			}
-			else if ((bool)NightVision && !NightVision.activeSelf)
+			else if (NightVision && !NightVision.activeSelf)
 			{
 				Damage *= 1;
 				NightVision.SetActive(true);
 			}
 			if (HealthCurrent > 0f)
 			{
-				uwtmr = ((uwtmr > 0f) ? (uwtmr + Time.deltaTime) : 0f);
-				if (uwtmr > 3f)
+				borderTimer = borderTimer > 0f ? borderTimer + Time.deltaTime : 0f;
+				if (borderTimer > 3f)
 				{
-					if (BotSpawnPoint.allBots != null && BotSpawnPoint.allBots.Contains(base.gameObject))
+					if (BotSpawnPoint.allBots != null && BotSpawnPoint.allBots.Contains(gameObject))
 					{
-						BotSpawnPoint.allBots.Remove(base.gameObject);
+						BotSpawnPoint.allBots.Remove(gameObject);
 					}
-					UnityEngine.Object.Destroy(base.gameObject);
+					Destroy(gameObject);
 				}
 				CurrentDistance = Vector3.Distance(GameController.Instance.pltr.position, AttackingPlace.transform.position);
 				if (CurrentDistance > FarDistance)
 				{
-					if (BotSpawnPoint.allBots != null && BotSpawnPoint.allBots.Contains(base.gameObject))
+					if (BotSpawnPoint.allBots != null && BotSpawnPoint.allBots.Contains(gameObject))
 					{
-						BotSpawnPoint.allBots.Remove(base.gameObject);
+						BotSpawnPoint.allBots.Remove(gameObject);
 					}
-					UnityEngine.Object.Destroy(base.gameObject);
+					Destroy(gameObject);
 				}
-				if (HealthCurrent < (float)HealthMax)
+				if (HealthCurrent < HealthMax)
 				{
 					if (BehaviourType == BotAggressiveness.Calm)
 					{
@@ -284,26 +284,26 @@ public class BotController : MonoBehaviour
 				}
 				if (State == BotState.Run)
 				{
-					base.transform.rotation = Quaternion.Euler(new Vector3(0f, base.transform.rotation.eulerAngles.y + turnSpeed * Time.deltaTime, 0f));
-					base.transform.position += base.transform.forward * runSpeed * 4.5f * Time.deltaTime;
+					transform.rotation = Quaternion.Euler(new Vector3(0f, transform.rotation.eulerAngles.y + turnSpeed * Time.deltaTime, 0f));
+					transform.position += transform.forward * runSpeed * 4.5f * Time.deltaTime;
 				}
 				else if (State == BotState.Walk)
 				{
-					base.transform.rotation = Quaternion.Euler(new Vector3(0f, base.transform.rotation.eulerAngles.y + turnSpeed * Time.deltaTime, 0f));
-					base.transform.position += base.transform.forward * runSpeed * 2.5f * Time.deltaTime;
+					transform.rotation = Quaternion.Euler(new Vector3(0f, transform.rotation.eulerAngles.y + turnSpeed * Time.deltaTime, 0f));
+					transform.position += transform.forward * runSpeed * 2.5f * Time.deltaTime;
 				}
 				else if (State == BotState.Idle)
 				{
-					base.transform.rotation = Quaternion.Euler(new Vector3(0f, base.transform.rotation.eulerAngles.y, 0f));
+					transform.rotation = Quaternion.Euler(new Vector3(0f, transform.rotation.eulerAngles.y, 0f));
 				}
-				wtmr = ((wtmr > 0f) ? (wtmr - Time.deltaTime) : 0f);
-				if (wtmr == 0f)
+				turnAwayTimer = turnAwayTimer > 0f ? turnAwayTimer - Time.deltaTime : 0f;
+				if (turnAwayTimer == 0f)
 				{
-					tmr += Time.deltaTime;
-					if (tmr > 2f)
+					stateTimer += Time.deltaTime;
+					if (stateTimer > 2f)
 					{
-						tmr = 0f;
-						switch (UnityEngine.Random.Range(0, 10))
+						stateTimer = 0f;
+						switch (Random.Range(0, 10))
 						{
 						case 1:
 							if (Type != BotType.Animal)
@@ -329,22 +329,22 @@ public class BotController : MonoBehaviour
 						if (BehaviourType == BotAggressiveness.Aggressive)
 						{
 							runSpeed = MoveSpeed;
-							if ((bool)base.gameObject.GetComponent<BearSounds>())
+							if (gameObject.GetComponent<BearSounds>())
 							{
-								base.gameObject.GetComponent<BearSounds>().SayHello();
+								gameObject.GetComponent<BearSounds>().SayHello();
 							}
 							if (Type == BotType.Fish)
 							{
-								if (Mathf.Abs(base.transform.position.x - pltr.position.x) + Mathf.Abs(base.transform.position.z - pltr.position.z) > 5f)
+								if (Mathf.Abs(transform.position.x - pltr.position.x) + Mathf.Abs(transform.position.z - pltr.position.z) > 5f)
 								{
-									base.transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - base.transform.position, Vector3.up);
+									transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - transform.position, Vector3.up);
 									turnSpeed = 0f;
 								}
-								if (Mathf.Abs(base.transform.position.y - pltr.position.y) > 1f)
+								if (Mathf.Abs(transform.position.y - pltr.position.y) > 1f)
 								{
-									if (base.transform.position.y > pltr.position.y)
+									if (transform.position.y > pltr.position.y)
 									{
-										rb.AddForce(new Vector3(0f, 0f - 5f * Time.deltaTime, 0f));
+										rb.AddForce(new Vector3(0f, -5f * Time.deltaTime, 0f));
 									}
 									else
 									{
@@ -353,26 +353,26 @@ public class BotController : MonoBehaviour
 								}
 								else if (CurrentDistance > DistanceToAttack * 2f)
 								{
-									base.transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - base.transform.position, Vector3.up);
+									transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - transform.position, Vector3.up);
 								}
 							}
 							else
 							{
-								base.transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - base.transform.position, Vector3.up);
+								transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - transform.position, Vector3.up);
 							}
-							tq = base.transform.rotation;
-							base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y, 0f));
-							attackTimer = ((attackTimer > 0f) ? (attackTimer - Time.deltaTime) : 0f);
+							tq = transform.rotation;
+							transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y, 0f));
+							attackTimer = attackTimer > 0f ? attackTimer - Time.deltaTime : 0f;
 							if (attackTimer == 0f)
 							{
 								if (canShoot)
 								{
 									if (lastSeenPlayer < 0f)
 									{
-										wtmr = 2f;
+										turnAwayTimer = 2f;
 										turnSpeed = 0f;
-										tq = base.transform.rotation;
-										base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y + 180f, 0f));
+										tq = transform.rotation;
+										transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y + 180f, 0f));
 									}
 									else
 									{
@@ -398,12 +398,12 @@ public class BotController : MonoBehaviour
 									attackTimer = AttackTime;
 									if (canShoot)
 									{
-										base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y, 0f));
-										base.transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - base.transform.position, Vector3.up);
-										tq = base.transform.rotation;
-										base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y, 0f));
+										transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y, 0f));
+										transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - transform.position, Vector3.up);
+										tq = transform.rotation;
+										transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y, 0f));
 										StartCoroutine(ParticleShoot());
-										if ((float)UnityEngine.Random.Range(0, 100) < ChanceToAttack * 0.8f * (CurrentDistance / DistanceToAttack) + ChanceToAttack * 0.2f)
+										if (Random.Range(0, 100) < ChanceToAttack * 0.8f * (CurrentDistance / DistanceToAttack) + ChanceToAttack * 0.2f)
 										{
 											GameController.Instance.playerData.ChangeHealth(-Damage);
 										}
@@ -436,10 +436,10 @@ public class BotController : MonoBehaviour
 						}
 						else if (CurrentDistance < DistanceToFollow && BehaviourType == BotAggressiveness.Calm)
 						{
-							base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y, 0f));
-							base.transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - base.transform.position, Vector3.up);
-							tq = base.transform.rotation;
-							base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y + 180f, 0f));
+							transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y, 0f));
+							transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - transform.position, Vector3.up);
+							tq = transform.rotation;
+							transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y + 180f, 0f));
 							runSpeed = MoveSpeed;
 						}
 						else
@@ -450,19 +450,19 @@ public class BotController : MonoBehaviour
 					switch (Type)
 					{
 					case BotType.Fish:
-						if (base.transform.position.y > WaterHeight)
+						if (transform.position.y > WaterHeight)
 						{
-							base.transform.position = new Vector3(base.transform.position.x, WaterHeight, base.transform.position.z);
+							transform.position = new Vector3(transform.position.x, WaterHeight, transform.position.z);
 						}
 						break;
 					default:
-						if (base.transform.position.y < WaterHeight - 2.5f)
+						if (transform.position.y < WaterHeight - 2.5f)
 						{
-							if (BotSpawnPoint.allBots != null && BotSpawnPoint.allBots.Contains(base.gameObject))
+							if (BotSpawnPoint.allBots != null && BotSpawnPoint.allBots.Contains(gameObject))
 							{
-								BotSpawnPoint.allBots.Remove(base.gameObject);
+								BotSpawnPoint.allBots.Remove(gameObject);
 							}
-							UnityEngine.Object.Destroy(base.gameObject);
+							Destroy(gameObject);
 						}
 						break;
 					}
@@ -484,8 +484,8 @@ public class BotController : MonoBehaviour
 	{
 		if (canShoot)
 		{
-			Vector3 vector = GameController.Instance.pltr.position - base.transform.position;
-			Ray ray = new Ray(base.transform.position + Vector3.up * 0.6f, vector);
+			Vector3 vector = GameController.Instance.pltr.position - transform.position;
+			Ray ray = new Ray(transform.position + Vector3.up * 0.6f, vector);
 			Debug.DrawRay(ray.origin, ray.direction, Color.white, ray.direction.magnitude);
 			RaycastHit hitInfo;
 			if (Physics.Raycast(ray, out hitInfo, vector.magnitude, 65536))
@@ -532,15 +532,14 @@ public class BotController : MonoBehaviour
 		GameController.Instance.AddBotCounter();
 		GameController.Instance.scores += Scores;
 		GameController.Instance.PlayerXPAdd(Scores);
-		LANRIDORFlurry.Instance.pSetEventKeyVal("Death", base.gameObject.name);
-		ItemType[] bonusItems = BonusItems;
-		for (int i = 0; i < bonusItems.Length; i++)
+		LANRIDORFlurry.Instance.pSetEventKeyVal("Death", gameObject.name);
+		for (int i = 0; i < BonusItems.Length; i++)
 		{
-			GameController.Instance.LootTheItem(bonusItems[i], (i < BonusItemCounts.Length) ? BonusItemCounts[i] : 1);
+			GameController.Instance.LootTheItem(BonusItems[i], (i < BonusItemCounts.Length) ? BonusItemCounts[i] : 1);
 		}
 		if (BonusGameObject != null)
 		{
-			UnityEngine.Object.Instantiate(BonusGameObject, base.transform.position, Quaternion.identity);
+			Instantiate(BonusGameObject, transform.position, Quaternion.identity);
 		}
 		GetComponent<Rigidbody>().useGravity = true;
 		State = BotState.Death;
@@ -574,7 +573,7 @@ public class BotController : MonoBehaviour
 		{
 			HealthCurrent = 0f;
 		}
-		GameController.Instance.healthBarForResources.SetValue(HealthCurrent / (float)HealthMax);
+		GameController.Instance.healthBarForResources.SetValue(HealthCurrent / HealthMax);
 		PlaySound(SoundGetHit);
 		if (CurrentDistance > DistanceToFollow)
 		{
@@ -597,51 +596,51 @@ public class BotController : MonoBehaviour
 		deadTimer -= Time.deltaTime;
 		if (deadTimer < 0f)
 		{
-			if (BotSpawnPoint.allBots != null && BotSpawnPoint.allBots.Contains(base.gameObject))
+			if (BotSpawnPoint.allBots != null && BotSpawnPoint.allBots.Contains(gameObject))
 			{
-				BotSpawnPoint.allBots.Remove(base.gameObject);
+				BotSpawnPoint.allBots.Remove(gameObject);
 			}
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 
 	private void OnTriggerEnter(Collider col)
 	{
-		if (!(col.tag == "Player") && !(HealthCurrent <= 0f))
+		if (col.tag != "Player" && HealthCurrent > 0f)
 		{
 			if (col.gameObject.layer == LayerMask.NameToLayer("Water") && Type != BotType.Fish)
 			{
-				wtmr = 5f;
+				turnAwayTimer = 5f;
 				turnSpeed = 0f;
-				tq = base.transform.rotation;
-				base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y + 180f, 0f));
+				tq = transform.rotation;
+				transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y + 180f, 0f));
 			}
 			else if (!WithAnimation && Type != BotType.Animal)
 			{
-				wtmr = 10f;
+				turnAwayTimer = 10f;
 				turnSpeed = 0f;
-				tq = base.transform.rotation;
-				base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y + 180f + (float)UnityEngine.Random.Range(-50, 50), 0f));
+				tq = transform.rotation;
+				transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y + 180f + Random.Range(-50, 50), 0f));
 			}
 		}
 	}
 
 	private void OnTriggerExit(Collider col)
 	{
-		if (!(col.tag == "Player") && !(HealthCurrent <= 0f) && col.tag == "botBorder" && Type != BotType.Fish)
+		if (col.tag != "Player" && HealthCurrent > 0f && col.tag == "botBorder" && Type != BotType.Fish)
 		{
-			uwtmr = Time.deltaTime;
+			borderTimer = Time.deltaTime;
 		}
 	}
 
 	private void OnCollisionEnter(Collision col)
 	{
-		if (!WithAnimation && Type != BotType.Animal && wtmr == 0f)
+		if (!WithAnimation && Type != BotType.Animal && turnAwayTimer == 0f)
 		{
-			wtmr = 3f;
+			turnAwayTimer = 3f;
 			turnSpeed = 0f;
-			tq = base.transform.rotation;
-			base.transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y + 180f + (float)UnityEngine.Random.Range(-50, 50), 0f));
+			tq = transform.rotation;
+			transform.rotation = Quaternion.Euler(new Vector3(0f, tq.eulerAngles.y + 180f + Random.Range(-50, 50), 0f));
 		}
 	}
 

@@ -34,10 +34,10 @@ public class BotHealthBar : MonoBehaviour
 	{
 		if (barRenderer.isVisible)
 		{
-			percent = bot.HealthCurrent / (float)bot.HealthMax;
+			percent = bot.HealthCurrent / bot.HealthMax;
 			barIndicatorTransform.localScale = new Vector3(percent, barIndicatorTransform.localScale.y, barIndicatorTransform.localScale.z);
 			barBackTransform.localScale = new Vector3(1f - percent, barIndicatorTransform.localScale.y, barIndicatorTransform.localScale.z);
-			base.transform.rotation = cameraTransform.rotation;
+			transform.rotation = cameraTransform.rotation;
 		}
 	}
 }

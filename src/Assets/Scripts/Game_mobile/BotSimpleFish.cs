@@ -22,7 +22,7 @@ public class BotSimpleFish : MonoBehaviour
 
 	private void Start()
 	{
-		startPoint = base.transform.position;
+		startPoint = transform.position;
 		direction = Vector3.forward;
 		direction = Vector3.right;
 		speed = 1f;
@@ -32,20 +32,20 @@ public class BotSimpleFish : MonoBehaviour
 	private void Update()
 	{
 		k++;
-		if (k > 5)
+		if (k > STEPS_DELAY)
 		{
 			k = 0;
-			distanceFromStartPoint = (base.transform.position - startPoint).magnitude;
+			distanceFromStartPoint = (transform.position - startPoint).magnitude;
 			if (distanceFromStartPoint < maxDistanceFromStartPoint)
 			{
 				isFar = false;
 			}
 			else if (!isFar)
 			{
-				base.transform.Rotate(Vector3.up, UnityEngine.Random.Range(160, 200));
+				transform.Rotate(Vector3.up, Random.Range(160, 200));
 				isFar = true;
 			}
 		}
-		base.transform.Translate(direction * speed * Time.deltaTime);
+		transform.Translate(direction * speed * Time.deltaTime);
 	}
 }

@@ -48,8 +48,8 @@ public class BotSpawnPoint : MonoBehaviour
 
 	private void Start()
 	{
-		Object.Destroy(GetComponent<MeshRenderer>());
-		Object.Destroy(GetComponent<MeshFilter>());
+		Destroy(GetComponent<MeshRenderer>());
+		Destroy(GetComponent<MeshFilter>());
 		if (GameObject.FindGameObjectWithTag("Player") == null)
 		{
 			return;
@@ -58,11 +58,11 @@ public class BotSpawnPoint : MonoBehaviour
 		wtrtr = GameObject.Find("WaterProDaytime").transform;
 		bots = new List<GameObject>();
 		allBots = new List<GameObject>();
-		if (base.transform.position.y < wtrtr.position.y - 1f)
+		if (transform.position.y < wtrtr.position.y - 1f)
 		{
 			botType = BotType.Fish;
 		}
-		t = UnityEngine.Random.Range(-3f, timer - 3f);
+		t = Random.Range(-3f, timer - 3f);
 	}
 
 	private void Update()
@@ -75,7 +75,7 @@ public class BotSpawnPoint : MonoBehaviour
 		if (t > timer)
 		{
 			t = 0f;
-			rnd = UnityEngine.Random.Range(1, 100);
+			rnd = Random.Range(1, 100);
 			if (rnd <= randomInstancePercent)
 			{
 				CreateBot(botType);
@@ -89,7 +89,7 @@ public class BotSpawnPoint : MonoBehaviour
 		{
 			return;
 		}
-		d = Vector3.Distance(pltr.position, base.transform.position);
+		d = Vector3.Distance(pltr.position, transform.position);
 		if (!(minInstanceDistance < d) || !(d < maxInstanceDistance))
 		{
 			return;
@@ -99,7 +99,7 @@ public class BotSpawnPoint : MonoBehaviour
 		{
 			if (bots[i] != null)
 			{
-				d = Vector3.Distance(bots[i].transform.position, base.transform.position);
+				d = Vector3.Distance(bots[i].transform.position, transform.position);
 				if (0.001f < d && d < md)
 				{
 					md = d;
@@ -110,7 +110,7 @@ public class BotSpawnPoint : MonoBehaviour
 				bots.RemoveAt(i--);
 			}
 		}
-		if (type == BotType.Fish && UnityEngine.Random.Range(0, 100) < 90)
+		if (type == BotType.Fish && Random.Range(0, 100) < 90)
 		{
 			md = 0f;
 		}
@@ -118,13 +118,13 @@ public class BotSpawnPoint : MonoBehaviour
 		{
 			return;
 		}
-		int num = UnityEngine.Random.Range(0, 100);
-		int num2 = 0;
+		int chance = Random.Range(0, 100);
+		int chanceSum = 0;
 		int j;
 		for (j = 0; j < p.Length; j++)
 		{
-			num2 += p[j];
-			if (num < num2)
+			chanceSum += p[j];
+			if (chance < chanceSum)
 			{
 				break;
 			}
@@ -132,17 +132,17 @@ public class BotSpawnPoint : MonoBehaviour
 		switch (type)
 		{
 		case BotType.Fish:
-			g = UnityEngine.Object.Instantiate(botFishes[j], new Vector3(base.transform.position.x, UnityEngine.Random.Range(base.transform.position.y + 2f, wtrtr.position.y - 1f), base.transform.position.z), Quaternion.Euler(new Vector3(0f, UnityEngine.Random.Range(0, 359), 0f))) as GameObject;
+			g = Instantiate(botFishes[j], new Vector3(transform.position.x, Random.Range(transform.position.y + 2f, wtrtr.position.y - 1f), transform.position.z), Quaternion.Euler(new Vector3(0f, Random.Range(0, 359), 0f)));
 			break;
 		case BotType.Animal:
-			g = UnityEngine.Object.Instantiate(botAnimals[j], base.transform.position + new Vector3(0f, 1f, 0f), Quaternion.Euler(new Vector3(0f, UnityEngine.Random.Range(0, 359), 0f))) as GameObject;
+			g = Instantiate(botAnimals[j], transform.position + new Vector3(0f, 1f, 0f), Quaternion.Euler(new Vector3(0f, Random.Range(0, 359), 0f)));
 			break;
 		case BotType.Bird:
-			g = UnityEngine.Object.Instantiate(botBirds[j], base.transform.position + new Vector3(0f, UnityEngine.Random.Range(5f, 10f), 0f), Quaternion.Euler(new Vector3(0f, UnityEngine.Random.Range(0, 359), 0f))) as GameObject;
+			g = Instantiate(botBirds[j], transform.position + new Vector3(0f, Random.Range(5f, 10f), 0f), Quaternion.Euler(new Vector3(0f, Random.Range(0, 359), 0f)));
 			break;
 		}
 		g.GetComponent<BotController>().WaterHeight = wtrtr.position.y;
-		g.transform.SetParent(base.transform);
+		g.transform.SetParent(transform);
 		bots.Add(g);
 		allBots.Add(g);
 		allBots.RemoveAll(allBot => allBot == null);
