@@ -91,8 +91,8 @@ public class GameController : MonoBehaviour
     public HealthBarResources healthBarForResources;
     private Transform creatorTr;
     private Boolean  doMakeBots;
-    private float cccrt;
-    private bool cccrtb;
+    private float reloadTimer;
+    private bool isReloading;
 
     [Header("Сообщения")]
     public GameObject inventoryIsFullInfo;
@@ -340,8 +340,8 @@ public class GameController : MonoBehaviour
     
     public void NewLife()
     {
-        GameObject go2t = Instantiate(rewardedVideo);
-        go2t.GetComponent<GBNHZshowReward>().rewardType = 1;
+        GameObject video = Instantiate(rewardedVideo);
+        video.GetComponent<GBNHZshowReward>().rewardType = 1;
     }
 
     public void RecurrectPlayer()
@@ -397,7 +397,7 @@ public class GameController : MonoBehaviour
         if (go != null)
         {
             isBuild = true;
-            go = (GameObject)Instantiate(go, hitInfo.point + playerController.transform.forward, go.transform.rotation);
+            go = Instantiate(go, hitInfo.point + playerController.transform.forward, go.transform.rotation);
             creator.UpdateObj2(go, ItemsSetup.Instance.itemsDictionary[it].buildMode);
         }
         else
@@ -501,7 +501,7 @@ public class GameController : MonoBehaviour
 
     public void LootTheItem()
     {
-        bool lootSussfully = true;
+        bool lootSuccessfully = true;
         if (lootsInRange.Where(l => l != null).Count() > 0)
         {
             var coll = lootsInRange.Where(l => l != null).FirstOrDefault();
@@ -532,7 +532,7 @@ public class GameController : MonoBehaviour
                                 int k = li.startCount[t];
                                 if (playerData.InventorySize == playerData.InventoryMaxSize && !InventoryBackpack.Instance.itemsDictionary.ContainsKey(li.whatToLoot[i].type))
                                 {
-                                    lootSussfully = false;
+                                    lootSuccessfully = false;
                                     i++;
                                 }
                                 else
@@ -552,12 +552,12 @@ public class GameController : MonoBehaviour
                             }
                         }
                         SetPause(false);
-                        if (lootSussfully && !li.IsWater)
+                        if (lootSuccessfully && !li.IsWater)
                         {
                             Destroy(li.gameObject);
                             btnLoot.SetActive(false);
                         }
-                        if (!lootSussfully)
+                        if (!lootSuccessfully)
                         {
                             StartCoroutine(InventoryIsFull());
                         }
@@ -749,7 +749,7 @@ public class GameController : MonoBehaviour
         WeaponsStrenght.Instance.screenItem.ToolImage.sprite =
             ItemsSetup.Instance.itemsDictionary[type].inventoryItemSprite;
         InventoryItem invItem = InventoryBackpack.Instance.itemsDictionary[type];
-        InventoryItem invitm = Instantiate(invItem) as InventoryItem;
+        InventoryItem invitm = Instantiate(invItem);
         invitm.parentInventory = InventoryBackpack.Instance;
         InventoryEquipped.Instance.AddItem(invitm);
         weaponController.ChangeWeaponTo(type);
@@ -948,7 +948,7 @@ public class GameController : MonoBehaviour
         }
         PlayerPrefs.SetString("tutor", "true");
         PlayerPrefs.SetInt("t", 1);
-        cccrtb = true;
+        isReloading = true;
     }
 
     private void ClearItem(ItemType it)
@@ -1033,14 +1033,12 @@ public class GameController : MonoBehaviour
 
     void Start()
     {
-        bool isMission = false;
         LoadStartingLoots();
 
         if(PlayerPrefs.GetInt("tutor_", 0) == 0)
         {
             HideJOY();
             LoadMission();
-            isMission = true;
         }
         LoadAllItems();
         LoadPartsOfMap();
@@ -1067,14 +1065,14 @@ public class GameController : MonoBehaviour
 
     void Update()
     {
-        if (cccrtb)
+        if (isReloading)
         {
-            cccrt += Time.unscaledDeltaTime;
-            if(cccrt > 0.7f)
+            reloadTimer += Time.unscaledDeltaTime;
+            if(reloadTimer > 0.7f)
             {
                 Application.LoadLevel("game");
                 Time.timeScale = 1f;
-                cccrtb = false;
+                isReloading = false;
             }
         }
     }
