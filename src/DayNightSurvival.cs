@@ -60,8 +60,8 @@ public class DayNightSurvival : MonoBehaviour
       stime = 0;
 
     prevh = h;
-    h = (int)(((int)(stime + offsetDayInGrad) % 360) / 15);
-    m = (int)(((int)((int)(stime + offsetDayInGrad) % 360) / 15f * 60f)) - h * 60;
+    h = (int)(stime + offsetDayInGrad) % 360 / 15;
+    m = (int)((int)(stime + offsetDayInGrad) % 360 / 15f * 60f) - h * 60;
     if (prevh > h)
     {
       GameController.Instance.Day++;

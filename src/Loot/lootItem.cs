@@ -131,7 +131,7 @@ public class LootItem : MonoBehaviour {
 		for (int i = 0; i < countSlot; i++) {
 			
 			if (UnityEngine.Random.Range (0, 100) <= K) {
-				CraftingIngredient LootItem = new CraftingIngredient ();
+				CraftingIngredient ingredient = new CraftingIngredient ();
 				List<ItemType> types = new List<ItemType> ();
 				foreach (ItemType type in ItemsSetup.Instance.itemsDictionary.Keys) {
 					ItemStats o = ItemsSetup.Instance.itemsDictionary [type];
@@ -141,9 +141,9 @@ public class LootItem : MonoBehaviour {
 				}
 				type = types[UnityEngine.Random.Range (0, types.Count)];
 
-				LootItem.type = type;
-				LootItem.count = UnityEngine.Random.Range (min, max);
-				whatToLoot.Add (LootItem);
+				ingredient.type = type;
+				ingredient.count = UnityEngine.Random.Range (min, max);
+				whatToLoot.Add (ingredient);
 			}
 		}
 	}

@@ -85,7 +85,7 @@ public class InventoryItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 				Canvas canvas  = GameObject.FindObjectOfType<Canvas> ();
 				GameObject go = new GameObject ("floatingParent");
 				go.transform.SetParent (canvas.transform, false);
-				RectTransform rect = go.AddComponent<RectTransform> ();
+				go.AddComponent<RectTransform> ();
 				_floatingParent = go.transform;
 			}
 			return _floatingParent;

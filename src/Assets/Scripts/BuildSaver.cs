@@ -152,21 +152,21 @@ public class BuildSaver : MonoBehaviour
                 //если не пустой
                 GameObject g = Instantiate(ItemsSetup.Instance.GetPrefab(PlayerPrefs.GetString("bd" + i.ToString() + "t")),
                     new Vector3(PlayerPrefs.GetFloat("bd" + i.ToString() + "x"), PlayerPrefs.GetFloat("bd" + i.ToString() + "y"), PlayerPrefs.GetFloat("bd" + i.ToString() + "z")),
-                    Quaternion.Euler(PlayerPrefs.GetFloat("bd" + i.ToString() + "a"), PlayerPrefs.GetFloat("bd" + i.ToString() + "b"), PlayerPrefs.GetFloat("bd" + i.ToString() + "c"))) as GameObject;
+                    Quaternion.Euler(PlayerPrefs.GetFloat("bd" + i.ToString() + "a"), PlayerPrefs.GetFloat("bd" + i.ToString() + "b"), PlayerPrefs.GetFloat("bd" + i.ToString() + "c")));
                 AddBuild(ItemsSetup.Instance.GetType(PlayerPrefs.GetString("bd" + i.ToString() + "t")), g.transform);
 
                 if (g.GetComponent<LootItem>())
                 {
-                    int len_ = PlayerPrefs.GetInt("bd" + i.ToString() + "Lenght", 0);
-                    LootItem LI_ = g.GetComponent<LootItem>();
-                    LI_.whatToLoot = new List<CraftingIngredient>();
-                    LI_.own = true;
-                    for (int j = 0; j < len_; ++j)
+                    int length = PlayerPrefs.GetInt("bd" + i.ToString() + "Lenght", 0);
+                    LootItem loot = g.GetComponent<LootItem>();
+                    loot.whatToLoot = new List<CraftingIngredient>();
+                    loot.own = true;
+                    for (int j = 0; j < length; ++j)
                     {
-                        LI_.whatToLoot.Add(new CraftingIngredient());
-                        LI_.whatToLoot[j] = new CraftingIngredient();
-                        LI_.whatToLoot[j].type = ItemsSetup.Instance.GetType(PlayerPrefs.GetString("bd" + i.ToString() + "type" + j.ToString(), "None"));
-                        LI_.whatToLoot[j].count = PlayerPrefs.GetInt("bd" + i.ToString() + "count" + j.ToString(), 0);
+                        loot.whatToLoot.Add(new CraftingIngredient());
+                        loot.whatToLoot[j] = new CraftingIngredient();
+                        loot.whatToLoot[j].type = ItemsSetup.Instance.GetType(PlayerPrefs.GetString("bd" + i.ToString() + "type" + j.ToString(), "None"));
+                        loot.whatToLoot[j].count = PlayerPrefs.GetInt("bd" + i.ToString() + "count" + j.ToString(), 0);
 
                     }
                 }

@@ -9,9 +9,9 @@ public class VehicleAirplane : MonoBehaviour {
 	private Transform pltr;
 	private GameObject btn;
 	private float lerpSpeed;
-	private float h,v,acc,acct,accc;
+	private float h,v,throttle,acct,thrust;
 	private Vector3 vdown = new Vector3(0,-1,0);
-	private float qe;
+	private float yaw;
 
 	public void SetInCarFalse(){
 		timer = 5;
@@ -46,8 +46,8 @@ public class VehicleAirplane : MonoBehaviour {
 	void FixedUpdate () {
 		h = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Horizontal");
 		v = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Vertical");
-		acc = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Throttle");
-		qe = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Yaw");
+		throttle = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Throttle");
+		yaw = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Yaw");
 		
 		if(Physics.Raycast(wheel.position, -wheel.up,1)){
 			inAir = false;
@@ -65,26 +65,26 @@ public class VehicleAirplane : MonoBehaviour {
 				if(Mathf.Abs(h)>0.1f){ 
 					transform.Rotate(0, 0, speedRot*h*-2*Time.fixedDeltaTime);
 				}
-				if(Mathf.Abs(qe)>0.1f){ 
-					transform.Rotate(0, speedRot*qe*0.8f*Time.fixedDeltaTime, 0);
+				if(Mathf.Abs(yaw)>0.1f){ 
+					transform.Rotate(0, speedRot*yaw*0.8f*Time.fixedDeltaTime, 0);
 				}
 
-				if(Mathf.Abs(acc)>0.1f){ //on power
-					accc += Time.fixedDeltaTime;
-					if(accc>5){
-						accc = 5;
+				if(Mathf.Abs(throttle)>0.1f){ //on power
+					thrust += Time.fixedDeltaTime;
+					if(thrust>5){
+						thrust = 5;
 					}
-					rb.AddForce(transform.up*accc/4.5f);
+					rb.AddForce(transform.up*thrust/4.5f);
 
 					transform.Rotate(speedRot*-0.011f*Time.fixedDeltaTime, 0, 0);
 				}else{
-					accc -= Time.fixedDeltaTime*0.25f;
-					if(accc<0){
-						accc = 0;
+					thrust -= Time.fixedDeltaTime*0.25f;
+					if(thrust<0){
+						thrust = 0;
 					}
 				}
 				rb.AddForce(transform.forward*speed*0.5f);
-				rb.AddForce(transform.forward*speed*accc/5); //VSPEED
+				rb.AddForce(transform.forward*speed*thrust/5); //VSPEED
 			
 			}else{ // own
 				rb.drag = 2.5f;
@@ -95,17 +95,17 @@ public class VehicleAirplane : MonoBehaviour {
 					transform.Rotate(0, speedRot*h*0.04f*rb.velocity.sqrMagnitude*Time.fixedDeltaTime, 0);
 				}
 				
-				if(Mathf.Abs(acc)>0.1f){ //on power
-					accc += Time.fixedDeltaTime;
-					if(accc>5){accc = 5;}
+				if(Mathf.Abs(throttle)>0.1f){ //on power
+					thrust += Time.fixedDeltaTime;
+					if(thrust>5){thrust = 5;}
 					
-					rb.AddForce(transform.up*rb.velocity.sqrMagnitude*0.15f*acc);
+					rb.AddForce(transform.up*rb.velocity.sqrMagnitude*0.15f*throttle);
 					rb.AddTorque(transform.right*speedRot*-0.07f);
 				}else{
-					accc -= Time.fixedDeltaTime*0.25f;
-					if(accc<0){accc = 0;}
+					thrust -= Time.fixedDeltaTime*0.25f;
+					if(thrust<0){thrust = 0;}
 				}
-				rb.AddForce(transform.forward*speed*accc/5); //VSPEED
+				rb.AddForce(transform.forward*speed*thrust/5); //VSPEED
 			}
 		}
 	}

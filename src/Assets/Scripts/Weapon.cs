@@ -72,8 +72,8 @@ public class Weapon : MonoBehaviour
 
     public bool fireBall;
     public GameObject fireP;
-    private float _ft_s;
-    private float _ft_max = 0.1f;
+    private float _fireTimer;
+    private float _fireTime = 0.1f;
 
     public Animator animator;
     public AnimationType animationType;
@@ -85,7 +85,7 @@ public class Weapon : MonoBehaviour
         sound = GetComponent<AudioSource>();
         wp = GetComponentInParent<WeaponController>();
 
-        if ((!isBot))
+        if (!isBot)
         {
             if (wp != null)
                 playerController = wp.GetComponent<PlayerController>();
@@ -136,7 +136,7 @@ public class Weapon : MonoBehaviour
             canFire = false;
                 if (fireBall)
                 {
-                    _ft_s = _ft_max;
+                    _fireTimer = _fireTime;
                     fireP.transform.Rotate(0,0, Random.Range(0,180));
                     fireP.SetActive(true);
                 }
@@ -359,10 +359,10 @@ public class Weapon : MonoBehaviour
             }
             if (fireBall)
             {
-                if (_ft_s > 0)
+                if (_fireTimer > 0)
                 {
-                    _ft_s -= Time.deltaTime;
-                    if (_ft_s <= 0)
+                    _fireTimer -= Time.deltaTime;
+                    if (_fireTimer <= 0)
                         fireP.SetActive(false);
                 }
             }
@@ -495,16 +495,16 @@ public class Weapon : MonoBehaviour
         {
             if (isMiniGun)
             {
-                _minigunA += (1 * 1.75f);
+                _minigunA += 1.75f;
             }
-            float ofseX = UnityEngine.Random.Range(-1f, 1f);
-            float ofseY = UnityEngine.Random.Range(-1f, 1f);
-            float ofseZ = UnityEngine.Random.Range(-1f, 1f);
-            ofseX *= OFFSET;
-            ofseY *= OFFSET;
-            ofseZ *= OFFSET;
-            Vector3 ofse = new Vector3(ofseX,ofseY, ofseZ);
-            Ray ray = new Ray(transform.position + transform.forward*0.25f  + ofse, transform.forward);
+            float offsetX = UnityEngine.Random.Range(-1f, 1f);
+            float offsetY = UnityEngine.Random.Range(-1f, 1f);
+            float offsetZ = UnityEngine.Random.Range(-1f, 1f);
+            offsetX *= OFFSET;
+            offsetY *= OFFSET;
+            offsetZ *= OFFSET;
+            Vector3 offset = new Vector3(offsetX,offsetY, offsetZ);
+            Ray ray = new Ray(transform.position + transform.forward*0.25f  + offset, transform.forward);
 
 
             RaycastHit hit;

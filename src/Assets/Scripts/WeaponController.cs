@@ -170,11 +170,11 @@ public class WeaponController : MonoBehaviour {
 
         if(weapons[id].weaponType == WeaponType.Melee)
         {
-            BoxCollider aboba = meleeTrigger as BoxCollider;
-            Vector3 sizo = new Vector3(aboba.size.x, aboba.size.y, (weapons[id].attackDistance));
-            aboba.size = sizo;
-            sizo.Set(0,0, ((weapons[id].attackDistance - 1) / 2));
-            aboba.center = sizo;
+            BoxCollider meleeBox = meleeTrigger as BoxCollider;
+            Vector3 size = new Vector3(meleeBox.size.x, meleeBox.size.y, (weapons[id].attackDistance));
+            meleeBox.size = size;
+            size.Set(0,0, ((weapons[id].attackDistance - 1) / 2));
+            meleeBox.center = size;
         }
 
         currentWeaponId = id;

@@ -61,7 +61,7 @@ public class RecipesWindow : MonoBehaviour
             {
                 if (rcp.recList == GameController.Instance.playerData.recList)
                 {
-                    GameObject recItemGO = Instantiate(recipeItemPrefab) as GameObject;
+                    GameObject recItemGO = Instantiate(recipeItemPrefab);
                     RecipeItem ri = recItemGO.GetComponent<RecipeItem>();
                     ri.craftingRecipe = rcp;
                     ri.transform.SetParent(recipesGridTrf, false);
@@ -92,7 +92,7 @@ public class RecipesWindow : MonoBehaviour
             {
                 if (rcp.recList.ToString() == recipetype)
                 {
-                    GameObject recItemGO = Instantiate(recipeItemPrefab) as GameObject;
+                    GameObject recItemGO = Instantiate(recipeItemPrefab);
                     RecipeItem ri = recItemGO.GetComponent<RecipeItem>();
                     ri.craftingRecipe = rcp;
                     ri.transform.SetParent(recipesGridTrf, false);
@@ -138,7 +138,6 @@ public class RecipesWindow : MonoBehaviour
             }
 
             ColorBlock cb = ri.button.colors;
-            Sprite sb = ri.gameObject.GetComponent<Image>().sprite;
             cb.normalColor = b ? activeColor : inactiveColor;
             cb.highlightedColor = cb.normalColor;
             ri.button.colors = cb;
