@@ -90,7 +90,7 @@ public class BotSpawnPoint : MonoBehaviour
 			return;
 		}
 		d = Vector3.Distance(pltr.position, transform.position);
-		if (!(minInstanceDistance < d) || !(d < maxInstanceDistance))
+		if (d <= minInstanceDistance || d >= maxInstanceDistance)
 		{
 			return;
 		}
@@ -114,7 +114,7 @@ public class BotSpawnPoint : MonoBehaviour
 		{
 			md = 0f;
 		}
-		if (!(md > 8f))
+		if (md <= 8f)
 		{
 			return;
 		}
