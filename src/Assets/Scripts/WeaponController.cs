@@ -171,10 +171,10 @@ public class WeaponController : MonoBehaviour {
         if(weapons[id].weaponType == WeaponType.Melee)
         {
             BoxCollider meleeBox = meleeTrigger as BoxCollider;
-            Vector3 size = new Vector3(meleeBox.size.x, meleeBox.size.y, (weapons[id].attackDistance));
-            meleeBox.size = size;
-            size.Set(0,0, ((weapons[id].attackDistance - 1) / 2));
-            meleeBox.center = size;
+            Vector3 value = new Vector3(meleeBox.size.x, meleeBox.size.y, (weapons[id].attackDistance));
+            meleeBox.size = value;
+            value.Set(0,0, ((weapons[id].attackDistance - 1) / 2));
+            meleeBox.center = value;
         }
 
         currentWeaponId = id;
